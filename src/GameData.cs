@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class GameData : MonoBehaviour {
+
+	public GameData()
+	{
+	}
+	
+
+    /// <summary>
+    /// Coins are stored under the key "Coin". A missing key loads as 0.
+    /// </summary>
+    public static void SaveCoin(int coin)
+    {
+        PlayerPrefsSecured.SetInt("Coin", coin);
+    }
+
+    public static int LoadCoin()
+    {
+        return PlayerPrefsSecured.GetInt("Coin", 0);
+    }
+
+}

@@ -1,0 +1,15 @@
+/// <summary>
+/// Only shows or hides the settings panel; it changes no other state.
+/// </summary>
+public class TitleGUI : UnityEngine.MonoBehaviour {
+
+	public UnityEngine.GameObject settings;
+
+	public void ShowSettings() {
+		NGUITools.SetActive(settings, true);
+	}
+
+	public void HideSettings() {
+		NGUITools.SetActive(settings, false);
+	}
+}
