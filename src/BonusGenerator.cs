@@ -55,13 +55,13 @@ public class BonusGenerator : MonoBehaviour {
 
     public bool CanGenerateBonus(Item.TypeItem bonusType) {
         // In the first two easy missions bonuses appear only in tutorial mode and always do there.
-        if (MissionManager.Instance.Current.missionIndex == 0 && MissionManager.Instance.Current.missionDifficulty == MissionDifficulty.EASY && !FloorGenerator.Instance.isTutorial ||
-            MissionManager.Instance.Current.missionIndex == 1 && MissionManager.Instance.Current.missionDifficulty == MissionDifficulty.EASY && !FloorGenerator.Instance.isTutorial)
+        if (MissionManager.Instance.Current.missionIndex == 0 && MissionManager.Instance.Current.missionDifficulty == Difficulty.EASY && !FloorGenerator.Instance.isTutorial ||
+            MissionManager.Instance.Current.missionIndex == 1 && MissionManager.Instance.Current.missionDifficulty == Difficulty.EASY && !FloorGenerator.Instance.isTutorial)
         {
             return false;
         }
-        else if (MissionManager.Instance.Current.missionIndex == 0 && MissionManager.Instance.Current.missionDifficulty == MissionDifficulty.EASY && FloorGenerator.Instance.isTutorial ||
-            MissionManager.Instance.Current.missionIndex == 1 && MissionManager.Instance.Current.missionDifficulty == MissionDifficulty.EASY && FloorGenerator.Instance.isTutorial)
+        else if (MissionManager.Instance.Current.missionIndex == 0 && MissionManager.Instance.Current.missionDifficulty == Difficulty.EASY && FloorGenerator.Instance.isTutorial ||
+            MissionManager.Instance.Current.missionIndex == 1 && MissionManager.Instance.Current.missionDifficulty == Difficulty.EASY && FloorGenerator.Instance.isTutorial)
         {
             return true;
         }

@@ -59,6 +59,7 @@ public class MapItem : MonoBehaviour {
 		{
 			if (MissionManager.Instance.IsMissionAvailable(mission))
 			{
+				additionalText.text = "";
 				SetButtonSprite(-1);
 			}
 			else
@@ -146,6 +147,8 @@ public class MapItem : MonoBehaviour {
 			
 			i++;
 		}
+		if (drawPath)
+			FindObjectOfType<MapLineDrawer>().SetItems(items);
 
 		if (!Application.loadedLevelName.Equals("GamePlay"))
 		{

@@ -76,7 +76,7 @@ public class Mission
             // member.
             return (Difficulty)System.Enum.Parse (typeof(Difficulty), PlayerPrefsSecured.GetString (
                 GetMissionDataStorageKey (MissionData.RecentDifficulty), 
-                Difficulty.Easy.ToString ()));
+                Difficulty.EASY.ToString ()));
         }
 
         set

@@ -1,0 +1,28 @@
+using UnityEngine;
+
+public static class PlaySetup
+{
+    public static string ServerUrl;
+    static GameServerStandIn server;
+
+    public static void Start()
+    {
+        // PLAY_PREFS names a file keeping the player's saved data between runs of the example.
+        string prefs = System.Environment.GetEnvironmentVariable("PLAY_PREFS");
+        if (!string.IsNullOrEmpty(prefs) && EngineHost.PlayerPrefsFile != prefs)
+        {
+            EngineHost.PlayerPrefsFile = prefs;
+            EngineHost.Reset();
+        }
+        // PLAY_STORE_OFFLINE=1: the app store does not answer.
+        BillingStandIn.Offline = System.Environment.GetEnvironmentVariable("PLAY_STORE_OFFLINE") == "1";
+        EngineHost.RegisterScene("Splash", SplashScene.Build);
+        EngineHost.RegisterScene("TitleScene", TitleScene.Build);
+        EngineHost.RegisterScene("GamePlay", GamePlayScene.Build);
+        if (server == null)
+        {
+            server = new GameServerStandIn(0);
+            ServerUrl = server.Url;
+        }
+    }
+}

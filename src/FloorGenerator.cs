@@ -1,0 +1,437 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using UnityEngine;
+using Random = UnityEngine.Random;
+
+// Builds the current mission's level ahead of the player from the patterns file and returns what is
+// behind to the pools: a start tile, then numberOfChunks chunks of chunkLength pattern tiles (32 rows
+// of 1.5625 by 5 columns), a transition tile between chunks in the Mountains, the level end last, as
+// Mission.MissionLength counts.
+public class FloorGenerator : MonoBehaviour
+{
+    public const float TileLength = 50f, TransitionLength = 30f, RowLength = 1.5625f;
+
+    public static FloorGenerator Instance;
+
+    public SettingManager settingManager;
+    public string patternsFile = "Patterns";
+    // x between pattern columns; the player's lanes are the middle three
+    public float columnWidth = 2f;
+    // the pattern difficulty aimed at is missionDiffAdd + difficultyStep per mission difficulty
+    public int difficultyStep = 200, difficultyWindow = 300;
+    public int tilesAhead = 3;
+    public float keepBehind = 20f, decorationX = 9f, cloudHeight = 14f;
+
+    [HideInInspector]
+    public bool isTutorial;
+    [HideInInspector]
+    public bool initComplete;
+
+    class Tile
+    {
+        public float start, end;
+        public string id;
+        public Transform floor;
+        public ColliderSpawnCheck check;
+        public bool passed;
+        public List<Transform> items = new List<Transform>();
+    }
+
+    enum Segment { Start, Pattern, Transition, End }
+
+    readonly List<ItemPattern> common = new List<ItemPattern>();
+    readonly Dictionary<int, List<ItemPattern>> byMission = new Dictionary<int, List<ItemPattern>>();
+    readonly List<TutorialPattern> tutorials = new List<TutorialPattern>();
+    readonly List<TransitionPattern> transitions = new List<TransitionPattern>();
+    List<ItemPattern> matchingCommon, matchingMission;
+    readonly List<Tile> tiles = new List<Tile>();
+    readonly List<Segment> plan = new List<Segment>();
+    readonly Dictionary<Item.TypeItem, List<Transform>> prefabs = new Dictionary<Item.TypeItem, List<Transform>>();
+    Transform patternStartPrefab;
+    Mission mission;
+    SettingItem settingItem;
+    TutorialPattern tutorial;
+    int nextSegment, nextPattern;
+    float nextZ;
+
+    public Transform CurrentFloorTransform
+    {
+        get { return settingItem.floorPrefab.transform; }
+    }
+
+    public Transform CurrentTransitionTransform
+    {
+        get { return settingItem.transitionPrefab.transform; }
+    }
+
+    void Awake()
+    {
+        Instance = this;
+    }
+
+    void Start()
+    {
+        mission = MissionManager.Instance.Current;
+        settingItem = settingManager.items.Find(x => x.setting == mission.setting) ?? settingManager.items[0];
+        PreloadSetting();
+        LoadPatterns();
+        plan.Add(Segment.Start);
+        for (int c = 0; c < mission.numberOfChunks; c++)
+        {
+            if (c > 0 && mission.setting == Setting.Mountains)
+                plan.Add(Segment.Transition);
+            for (int p = 0; p < mission.chunkLength; p++)
+                plan.Add(Segment.Pattern);
+        }
+        plan.Add(Segment.End);
+
+        // a mission's tutorial pattern plays on its first play only
+        tutorial = mission.IsMissionCompleted ? null : tutorials.Find(x => x.missionIndex == mission.missionIndex);
+        isTutorial = tutorial != null;
+        MatchPatterns();
+        Build();
+        if (tutorial != null && Controller.instace != null)
+        {
+            TutorialController tc = Controller.instace.gameObject.AddComponent<TutorialController>();
+            tc.pattern = tutorial;
+            tc.patternPosition = PatternZ(tutorial.positionInLevel);
+            tc.showEndText = tutorial.positionInLevel == 0;
+        }
+        initComplete = true;
+    }
+
+    float PatternZ(int index)
+    {
+        float z = 0f;
+        foreach (Segment s in plan)
+        {
+            if (s == Segment.Pattern && index-- == 0)
+                break;
+            z += s == Segment.Transition ? TransitionLength : TileLength;
+        }
+        return z;
+    }
+
+    void PreloadSetting()
+    {
+        if (PoolManagerHelper.CurrentLevelPoolSetting != settingItem.setting)
+        {
+            PoolManagerHelper.ClearLevelPool();
+            PoolManagerHelper.CurrentLevelPoolSetting = settingItem.setting;
+        }
+        int i = settingManager.items.IndexOf(settingItem);
+        PoolManagerHelper.LevelPreload(settingItem.itemsPrefabs, i < settingManager.preloadCount.Count ? settingManager.preloadCount[i] : 3);
+        PoolManagerHelper.LevelPreload(new List<GameObject> { settingItem.floorPrefab, settingItem.transitionPrefab, settingItem.levelEndPrefab }, 2);
+        foreach (GameObject go in settingItem.itemsPrefabs)
+        {
+            Item item = go.GetComponent<Item>();
+            if (item != null)
+            {
+                AddPrefab(item.typeItem, go.transform);
+                // one prefab shows either a thin or a thick obstacle
+                if (go.GetComponent<ThinThickObstacle>() != null)
+                    AddPrefab(item.typeItem == Item.TypeItem.ThinObstacle ? Item.TypeItem.ThickObstacle : Item.TypeItem.ThinObstacle, go.transform);
+            }
+            else if (go.GetComponent<PatternStart>() != null)
+            {
+                // PatternStart returns itself to the Floor pool
+                patternStartPrefab = go.transform;
+                PoolManagerHelper.Preload(go.transform, 2);
+            }
+        }
+    }
+
+    void AddPrefab(Item.TypeItem type, Transform prefab)
+    {
+        if (!prefabs.ContainsKey(type))
+            prefabs[type] = new List<Transform>();
+        prefabs[type].Add(prefab);
+    }
+
+    // Lines of the patterns file: "key C TYPE HEIGHT" names a cell character; "pattern NAME DIFFICULTY
+    // [MISSION] [nomirror]", "tutorial MISSION POSITION NAME" (with "inputs DIR:ROW ..." and "bonuses
+    // TYPE:ROW ...") and "transition NAME" begin a pattern; "ROW CELLS" or "FROM-TO CELLS" fill its
+    // rows, five cells each; '#' begins a comment.
+    void LoadPatterns()
+    {
+        TextAsset asset = Resources.Load(patternsFile) as TextAsset;
+        Dictionary<char, ItemInfo> keys = new Dictionary<char, ItemInfo>();
+        LineItem[] lines = null;
+        TutorialPattern t = null;
+        foreach (string raw in asset.text.Split('\n'))
+        {
+            string[] w = raw.Split('#')[0].Split(new[] { ' ', '\t', '\r' }, StringSplitOptions.RemoveEmptyEntries);
+            if (w.Length == 0)
+                continue;
+            switch (w[0])
+            {
+                case "key":
+                    keys[w[1][0]] = new ItemInfo { Type = (int)ParseType(w[2]), Height = Number(w[3]) };
+                    break;
+                case "pattern":
+                    ItemPattern p = new ItemPattern { name = w[1], id = w[1], difficulty = int.Parse(w[2]) };
+                    p.canBeMirrored = Array.IndexOf(w, "nomirror") < 0;
+                    int m;
+                    if (w.Length > 3 && int.TryParse(w[3], out m))
+                    {
+                        if (!byMission.ContainsKey(m))
+                            byMission[m] = new List<ItemPattern>();
+                        byMission[m].Add(p);
+                    }
+                    else
+                        common.Add(p);
+                    lines = p.Lines;
+                    break;
+                case "tutorial":
+                    t = new TutorialPattern { missionIndex = int.Parse(w[1]), positionInLevel = int.Parse(w[2]), name = w[3], id = w[3] };
+                    t.bonuses = new List<Item.TypeItem>();
+                    t.bonusPositions = new List<float>();
+                    t.requiredInputs = new List<Controller.DirectionInput>();
+                    t.requiredInputPositions = new List<float>();
+                    tutorials.Add(t);
+                    lines = t.Lines;
+                    break;
+                case "transition":
+                    TransitionPattern tr = new TransitionPattern { name = w[1] };
+                    transitions.Add(tr);
+                    lines = tr.Lines;
+                    break;
+                case "inputs":
+                case "bonuses":
+                    for (int i = 1; i < w.Length; i++)
+                    {
+                        string[] pair = w[i].Split(':');
+                        if (w[0] == "inputs")
+                        {
+                            t.requiredInputs.Add((Controller.DirectionInput)Enum.Parse(typeof(Controller.DirectionInput), pair[0]));
+                            t.requiredInputPositions.Add(Number(pair[1]));
+                        }
+                        else
+                        {
+                            t.bonuses.Add(ParseType(pair[0]));
+                            t.bonusPositions.Add(Number(pair[1]));
+                        }
+                    }
+                    break;
+                default:
+                    string[] range = w[0].Split('-');
+                    for (int r = int.Parse(range[0]); r <= int.Parse(range[range.Length - 1]); r++)
+                        for (int c = 0; c < ItemPattern.LANES_COUNT; c++)
+                        {
+                            ItemInfo key;
+                            if (keys.TryGetValue(w[1][c], out key))
+                            {
+                                lines[r][c].Type = key.Type;
+                                // on a transition the item stands on the ramp
+                                lines[r][c].Height += key.Height;
+                            }
+                        }
+                    break;
+            }
+        }
+    }
+
+    static float Number(string s)
+    {
+        return float.Parse(s, CultureInfo.InvariantCulture);
+    }
+
+    static Item.TypeItem ParseType(string name)
+    {
+        return (Item.TypeItem)Enum.Parse(typeof(Item.TypeItem), name);
+    }
+
+    public void GetMatchingPatterns()
+    {
+        MatchPatterns();
+        // a difficulty chosen at the start builds the level again with the new patterns
+        if (initComplete && Controller.instace.transform.position.z < TileLength / 2f)
+        {
+            Clear();
+            Build();
+        }
+    }
+
+    void MatchPatterns()
+    {
+        mission = MissionManager.Instance.Current;
+        int target = Mathf.Clamp(mission.missionDiffAdd + (int)mission.missionDifficulty * difficultyStep, ItemPattern.MIN_DIFFICULTY, ItemPattern.MAX_DIFFICULTY);
+        List<ItemPattern> own;
+        matchingMission = byMission.TryGetValue(mission.missionIndex, out own) ? Match(own, target) : new List<ItemPattern>();
+        matchingCommon = Match(common, target);
+        if (matchingCommon.Count == 0)
+            matchingCommon = common;
+    }
+
+    // those in the window below the target, else all easier ones
+    List<ItemPattern> Match(List<ItemPattern> list, int target)
+    {
+        List<ItemPattern> result = list.FindAll(p => p.difficulty <= target && p.difficulty >= target - difficultyWindow);
+        return result.Count > 0 ? result : list.FindAll(p => p.difficulty <= target);
+    }
+
+    ItemPattern NextPattern()
+    {
+        if (tutorial != null && tutorial.positionInLevel == nextPattern++)
+            return tutorial;
+        // commonPatternChance percent common patterns, the rest the mission's own
+        List<ItemPattern> list = matchingMission.Count == 0 || Random.Range(0, 100) < mission.commonPatternChance ? matchingCommon : matchingMission;
+        if (list.Count == 0)
+            return null;
+        ItemPattern p = list[Random.Range(0, list.Count)];
+        if (!p.canBeMirrored || Random.Range(0, 2) == 0)
+            return p;
+        ItemPattern mirrored = p.Clone();
+        mirrored.id = p.id + "_mirrored";
+        for (int r = 0; r < ItemPattern.ITEMS_COUNT; r++)
+            for (int c = 0; c < ItemPattern.LANES_COUNT; c++)
+                mirrored[r][c] = p[r][ItemPattern.LANES_COUNT - 1 - c];
+        return mirrored;
+    }
+
+    void Build()
+    {
+        nextSegment = nextPattern = 0;
+        nextZ = 0f;
+        for (int i = 0; i <= tilesAhead; i++)
+            BuildNext();
+    }
+
+    void BuildNext()
+    {
+        if (nextSegment >= plan.Count)
+            return;
+        Segment s = plan[nextSegment++];
+        Tile tile = new Tile { start = nextZ, end = nextZ + (s == Segment.Transition ? TransitionLength : TileLength) };
+        if (s == Segment.End)
+            tile.floor = PoolManagerHelper.Spawn(settingItem.levelEndPrefab.transform, new Vector3(0f, 0f, nextZ), true);
+        else
+        {
+            tile.floor = PoolManagerHelper.SpawnFloor(nextZ, s == Segment.Transition);
+            if (s == Segment.Pattern)
+            {
+                ItemPattern p = NextPattern();
+                if (p != null)
+                {
+                    tile.id = p.id;
+                    PlaceItems(tile, p.Lines, p is TutorialPattern);
+                }
+                if (patternStartPrefab != null)
+                    tile.items.Add(PoolManagerHelper.Spawn(patternStartPrefab, new Vector3(0f, 0f, nextZ), false));
+            }
+            else if (s == Segment.Transition && transitions.Count > 0)
+                PlaceItems(tile, transitions[Random.Range(0, transitions.Count)].Lines, false);
+            Decorate(tile);
+        }
+        tile.check = tile.floor.GetComponentInChildren<ColliderSpawnCheck>();
+        if (tile.check != null)
+        {
+            tile.check.isCollision = false;
+            tile.check.nextPos = tile.end;
+        }
+        nextZ = tile.end;
+        tiles.Add(tile);
+    }
+
+    void PlaceItems(Tile tile, LineItem[] lines, bool tutorialItems)
+    {
+        BonusGenerator bonuses = GameController.instace.bonusGenerator;
+        for (int r = 0; r < lines.Length; r++)
+            for (int c = 0; c < ItemPattern.LANES_COUNT; c++)
+            {
+                ItemInfo info = lines[r][c];
+                Item.TypeItem type = (Item.TypeItem)info.Type;
+                bool bonus = type >= Item.TypeItem.ItemJump && type <= Item.TypeItem.MagicBox || type == Item.TypeItem.RandomBonus;
+                if (type == Item.TypeItem.RandomBonus)
+                    type = bonuses.GetRandomBonus();
+                // a tutorial's own bonuses always stand
+                if (bonus && !tutorialItems && !bonuses.CanGenerateBonus(type))
+                    continue;
+                List<Transform> list;
+                if (!prefabs.TryGetValue(type, out list))
+                    continue;
+                Vector3 pos = new Vector3((c - 2) * columnWidth, info.Height, tile.start + r * RowLength);
+                Transform t = PoolManagerHelper.Spawn(list[Random.Range(0, list.Count)], pos, true);
+                tile.items.Add(t);
+                ThinThickObstacle thinThick = t.GetComponent<ThinThickObstacle>();
+                if (thinThick != null)
+                {
+                    thinThick.Activate(type == Item.TypeItem.ThickObstacle);
+                    // the variants are items of their own that the pool does not tell
+                    thinThick.thinObject.SendMessage("OnSpawned", SendMessageOptions.DontRequireReceiver);
+                    thinThick.thickObject.SendMessage("OnSpawned", SendMessageOptions.DontRequireReceiver);
+                }
+                if (bonus)
+                {
+                    bonuses.AddLastGeneratedBonus(type, t);
+                    if (type == Item.TypeItem.MagicBox)
+                        GameController.instace.isMagicBoxGenerated = true;
+                }
+            }
+    }
+
+    void Decorate(Tile tile)
+    {
+        float side = Random.Range(0, 2) == 0 ? -decorationX : decorationX;
+        Spawn(tile, settingItem.sideDecorationsPrefabs, new Vector3(side, 0f, tile.start + Random.Range(0f, 20f)));
+        Spawn(tile, settingItem.decorationsPrefabs, new Vector3(-2f * side, 0f, tile.start + Random.Range(20f, 30f)));
+        Spawn(tile, settingItem.cloudsPrefabs, new Vector3(Random.Range(-2f, 2f) * decorationX, cloudHeight, tile.start + Random.Range(0f, 30f)));
+    }
+
+    void Spawn(Tile tile, List<GameObject> list, Vector3 pos)
+    {
+        if (list != null && list.Count > 0)
+            tile.items.Add(PoolManagerHelper.Spawn(list[Random.Range(0, list.Count)].transform, pos, true));
+    }
+
+    void Update()
+    {
+        if (!initComplete || Controller.instace == null)
+            return;
+        float z = Controller.instace.transform.position.z;
+        // passing a tile's spawn check builds one more tile ahead
+        for (int i = 0; i < tiles.Count; i++)
+            if (!tiles[i].passed && (tiles[i].check != null ? tiles[i].check.isCollision : z >= tiles[i].start))
+            {
+                tiles[i].passed = true;
+                BuildNext();
+            }
+        while (tiles.Count > 0 && tiles[0].end < z - keepBehind)
+        {
+            Despawn(tiles[0], z - keepBehind);
+            tiles.RemoveAt(0);
+        }
+    }
+
+    void Despawn(Tile tile, float behind)
+    {
+        foreach (Transform t in tile.items)
+        {
+            // a collected item may stand again in a tile ahead
+            if (t == null || t.position.z >= behind)
+                continue;
+            GameController.instace.bonusGenerator.RemoveBonus(t);
+            PoolManagerHelper.DespawnItem(t);
+        }
+        PoolManagerHelper.DespawnItem(tile.floor);
+    }
+
+    void Clear()
+    {
+        foreach (Tile tile in tiles)
+            Despawn(tile, float.MaxValue);
+        tiles.Clear();
+    }
+
+    public string GetPatternIdAtPosition(float z)
+    {
+        Tile tile = tiles.Find(x => x.start <= z && z < x.end);
+        return tile != null && tile.id != null ? tile.id : string.Empty;
+    }
+
+    public void DestoryLevelEnd()
+    {
+        Clear();
+    }
+}

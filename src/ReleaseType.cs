@@ -1,0 +1,5 @@
+public enum ReleaseType
+{
+    Release,
+    Beta
+}

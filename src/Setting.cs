@@ -1,0 +1,6 @@
+// Level themes; Mountains puts a transition tile between chunks.
+public enum Setting
+{
+    Meadows,
+    Mountains
+}

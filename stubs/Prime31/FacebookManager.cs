@@ -1,0 +1,26 @@
+// Stand-in for the Prime31 social login plugin's event receiver (FacebookManager); no sign-in service behind it.
+using System;
+using UnityEngine;
+
+public class FacebookManager : MonoBehaviour
+{
+    public static event Action sessionOpenedEvent;
+    public static event Action<string> loginFailedEvent;
+
+    static FacebookManager()
+    {
+        EngineHost.OnReset += () => { sessionOpenedEvent = null; loginFailedEvent = null; };
+    }
+
+    internal static void RaiseSessionOpened()
+    {
+        if (sessionOpenedEvent != null)
+            sessionOpenedEvent();
+    }
+
+    internal static void RaiseLoginFailed(string error)
+    {
+        if (loginFailedEvent != null)
+            loginFailedEvent(error);
+    }
+}
