@@ -220,8 +220,8 @@ public class GameplayPanelsManager : MonoBehaviour {
 				}
 			};
 			TweenAlpha tweener = GetOrAddTweener(popup);
-			EventDelegate.Add(tweener.onFinished, toFade);
-			EventDelegate.Add(tweener.onFinished, OnComplete);
+			EventDelegate.Add(tweener.onFinished, toFade, true);
+			EventDelegate.Add(tweener.onFinished, OnComplete, true);
 
 			// PlayReverse then ResetToBeginning makes the popup fade from 1 to 0.
 			tweener.PlayReverse ();
@@ -231,7 +231,7 @@ public class GameplayPanelsManager : MonoBehaviour {
 		{
 			if (toMain)	
 			{
-				EventDelegate.Add(backgroundTweener.onFinished, OnComplete);
+				EventDelegate.Add(backgroundTweener.onFinished, OnComplete, true);
 				backgroundTweener.PlayReverse ();
 				backgroundTweener.ResetToBeginning ();
 			}
@@ -273,8 +273,8 @@ public class GameplayPanelsManager : MonoBehaviour {
 				transitionInProgress = false;
 				NGUITools.SetActive (tapHandler, false);
 			};
-			EventDelegate.Add(tweener.onFinished, OnComplete);
-			EventDelegate.Add(tweener.onFinished, OnCompleteExt);
+			EventDelegate.Add(tweener.onFinished, OnComplete, true);
+			EventDelegate.Add(tweener.onFinished, OnCompleteExt, true);
 
 			HideMain(hidePluses, resourcesAboveBackground);
 

@@ -268,8 +268,7 @@ public static class TitleScene
         item.centerLabel = Label("Name", go);
         item.itemResource = Sprite("ItemResource", go, null, atlas);
         item.priceResource = Sprite("PriceResource", go, "icn_resource_milk", atlas);
-        // The clones made by GenerateShop buy their own product.
-        EventDelegate.Add(go.AddComponent<UIButton>().onClick, () => UIButton.current.GetComponent<InitShopItem>().Buy());
+        EventDelegate.Add(go.AddComponent<UIButton>().onClick, item.Buy);
         return go;
     }
 
