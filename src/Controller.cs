@@ -13,20 +13,16 @@ public class Controller : MonoBehaviour
 
     public static Controller instace;
 
-    public float speed = 12f;
-    public float sprintSpeed = 24f;
-    public float laneChangeSpeed = 12f;
-    public float jumpHeight = 2.5f;
-    public float bonusJumpHeight = 4.5f;
-    public float gravity = 40f;
-    public float rollDuration = 0.8f;
-    public float bonusBaseTime = 5f;
-    public float bonusTimePerLevel = 1f;
-    public float multiplyBonusValue = 2f;
-    public float startBoosterLength = 100f;
-    public float superStartBoosterLength = 250f;
+    public float speed = 12f, sprintSpeed = 24f, laneChangeSpeed = 12f;
+    public float jumpHeight = 2.5f, bonusJumpHeight = 4.5f, gravity = 40f, rollDuration = 0.8f;
+    // a bonus lasts bonusBaseTime plus bonusTimePerLevel for each Upgrades level
+    public float bonusBaseTime = 5f, bonusTimePerLevel = 1f, multiplyBonusValue = 2f;
+    // the START and SUPER_START boosters sprint this far from the start
+    public float startBoosterLength = 100f, superStartBoosterLength = 250f;
+    // no crash for this long after a continue or the end of a sprint
     public float reviveGraceTime = 2f;
     public float swipeLength = 40f;
+    // the Magnet object, on while ItemMagnet runs
     public GameObject magnet;
     public AnimationManager animationManager;
 
@@ -60,12 +56,6 @@ public class Controller : MonoBehaviour
         }
         if (animationManager == null)
             animationManager = GetComponentInChildren<AnimationManager>();
-        if (magnet == null)
-        {
-            Magnet[] m = GetComponentsInChildren<Magnet>(true);
-            if (m.Length > 0)
-                magnet = m[0].gameObject;
-        }
         if (magnet != null)
             magnet.SetActive(false);
         groundY = transform.position.y;

@@ -129,8 +129,15 @@ public class FacebookCatManager : MonoBehaviour
         if (levelEnd == null)
             return;
 
+        JSONObject list = data.GetField("leaders");
+        if (list == null)
+        {
+            LeadersError("no leaders in " + data, true);
+            return;
+        }
+
         var leaders = new Dictionary<string, int>();
-        foreach (JSONObject item in data.GetField("leaders").list)
+        foreach (JSONObject item in list.list)
             leaders[item.GetField("id").str] = (int)item.GetField("score").n;
 
         // the score may be answered before this run's insert is stored

@@ -1,13 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using UnityEngine;
 using Random = UnityEngine.Random;
 
-// Builds the current mission's level ahead of the player from the patterns file and returns what is
-// behind to the pools: a start tile, then numberOfChunks chunks of chunkLength pattern tiles (32 rows
-// of 1.5625 by 5 columns), a transition tile between chunks in the Mountains, the level end last, as
-// Mission.MissionLength counts.
+// Builds the current mission's level ahead of the player from the patterns file, returns what is behind
+// to the pools: a start tile, chunks of pattern tiles with a transition between them in the Mountains,
+// the level end; as Mission.MissionLength counts.
 public class FloorGenerator : MonoBehaviour
 {
     public const float TileLength = 50f, TransitionLength = 30f, RowLength = 1.5625f;
@@ -38,15 +38,14 @@ public class FloorGenerator : MonoBehaviour
         public List<Transform> items = new List<Transform>();
     }
 
-    enum Segment { Start, Pattern, Transition, End }
-
-    readonly List<ItemPattern> common = new List<ItemPattern>();
-    readonly Dictionary<int, List<ItemPattern>> byMission = new Dictionary<int, List<ItemPattern>>();
+    // the common patterns are under mission -1
+    readonly Dictionary<int, List<ItemPattern>> patterns = new Dictionary<int, List<ItemPattern>>();
     readonly List<TutorialPattern> tutorials = new List<TutorialPattern>();
     readonly List<TransitionPattern> transitions = new List<TransitionPattern>();
     List<ItemPattern> matchingCommon, matchingMission;
     readonly List<Tile> tiles = new List<Tile>();
-    readonly List<Segment> plan = new List<Segment>();
+    // tile lengths: the start tile, patterns and transitions, the level end
+    readonly List<float> plan = new List<float>();
     readonly Dictionary<Item.TypeItem, List<Transform>> prefabs = new Dictionary<Item.TypeItem, List<Transform>>();
     Transform patternStartPrefab;
     Mission mission;
@@ -76,41 +75,33 @@ public class FloorGenerator : MonoBehaviour
         settingItem = settingManager.items.Find(x => x.setting == mission.setting) ?? settingManager.items[0];
         PreloadSetting();
         LoadPatterns();
-        plan.Add(Segment.Start);
-        for (int c = 0; c < mission.numberOfChunks; c++)
-        {
-            if (c > 0 && mission.setting == Setting.Mountains)
-                plan.Add(Segment.Transition);
-            for (int p = 0; p < mission.chunkLength; p++)
-                plan.Add(Segment.Pattern);
-        }
-        plan.Add(Segment.End);
-
         // a mission's tutorial pattern plays on its first play only
         tutorial = mission.IsMissionCompleted ? null : tutorials.Find(x => x.missionIndex == mission.missionIndex);
         isTutorial = tutorial != null;
+        float tutorialZ = 0f;
+        plan.Add(TileLength);
+        for (int c = 0; c < mission.numberOfChunks; c++)
+        {
+            if (c > 0 && mission.setting == Setting.Mountains)
+                plan.Add(TransitionLength);
+            for (int p = 0; p < mission.chunkLength; p++)
+            {
+                if (isTutorial && tutorial.positionInLevel == c * mission.chunkLength + p)
+                    tutorialZ = plan.Sum();
+                plan.Add(TileLength);
+            }
+        }
+        plan.Add(TileLength);
         MatchPatterns();
         Build();
-        if (tutorial != null && Controller.instace != null)
+        if (isTutorial)
         {
             TutorialController tc = Controller.instace.gameObject.AddComponent<TutorialController>();
             tc.pattern = tutorial;
-            tc.patternPosition = PatternZ(tutorial.positionInLevel);
+            tc.patternPosition = tutorialZ;
             tc.showEndText = tutorial.positionInLevel == 0;
         }
         initComplete = true;
-    }
-
-    float PatternZ(int index)
-    {
-        float z = 0f;
-        foreach (Segment s in plan)
-        {
-            if (s == Segment.Pattern && index-- == 0)
-                break;
-            z += s == Segment.Transition ? TransitionLength : TileLength;
-        }
-        return z;
     }
 
     void PreloadSetting()
@@ -149,10 +140,9 @@ public class FloorGenerator : MonoBehaviour
         prefabs[type].Add(prefab);
     }
 
-    // Lines of the patterns file: "key C TYPE HEIGHT" names a cell character; "pattern NAME DIFFICULTY
-    // [MISSION] [nomirror]", "tutorial MISSION POSITION NAME" (with "inputs DIR:ROW ..." and "bonuses
-    // TYPE:ROW ...") and "transition NAME" begin a pattern; "ROW CELLS" or "FROM-TO CELLS" fill its
-    // rows, five cells each; '#' begins a comment.
+    // The file's lines: "key C TYPE HEIGHT" names a cell character; "pattern", "tutorial" (with its
+    // "inputs" and "bonuses") and "transition" begin a pattern; "ROW CELLS" or "FROM-TO CELLS" fill
+    // its rows; '#' begins a comment. Patterns.txt tells more.
     void LoadPatterns()
     {
         TextAsset asset = Resources.Load(patternsFile) as TextAsset;
@@ -173,38 +163,33 @@ public class FloorGenerator : MonoBehaviour
                     ItemPattern p = new ItemPattern { name = w[1], id = w[1], difficulty = int.Parse(w[2]) };
                     p.canBeMirrored = Array.IndexOf(w, "nomirror") < 0;
                     int m;
-                    if (w.Length > 3 && int.TryParse(w[3], out m))
-                    {
-                        if (!byMission.ContainsKey(m))
-                            byMission[m] = new List<ItemPattern>();
-                        byMission[m].Add(p);
-                    }
-                    else
-                        common.Add(p);
+                    if (w.Length < 4 || !int.TryParse(w[3], out m))
+                        m = -1;
+                    if (!patterns.ContainsKey(m))
+                        patterns[m] = new List<ItemPattern>();
+                    patterns[m].Add(p);
                     lines = p.Lines;
                     break;
                 case "tutorial":
-                    t = new TutorialPattern { missionIndex = int.Parse(w[1]), positionInLevel = int.Parse(w[2]), name = w[3], id = w[3] };
-                    t.bonuses = new List<Item.TypeItem>();
-                    t.bonusPositions = new List<float>();
-                    t.requiredInputs = new List<Controller.DirectionInput>();
-                    t.requiredInputPositions = new List<float>();
+                    t = new TutorialPattern { missionIndex = int.Parse(w[1]), positionInLevel = int.Parse(w[2]), name = w[3], id = w[3],
+                        bonuses = new List<Item.TypeItem>(), bonusPositions = new List<float>(),
+                        requiredInputs = new List<Controller.DirectionInput>(), requiredInputPositions = new List<float>() };
                     tutorials.Add(t);
                     lines = t.Lines;
                     break;
                 case "transition":
-                    TransitionPattern tr = new TransitionPattern { name = w[1] };
-                    transitions.Add(tr);
-                    lines = tr.Lines;
+                    transitions.Add(new TransitionPattern { name = w[1] });
+                    lines = transitions[transitions.Count - 1].Lines;
                     break;
                 case "inputs":
                 case "bonuses":
                     for (int i = 1; i < w.Length; i++)
                     {
                         string[] pair = w[i].Split(':');
-                        if (w[0] == "inputs")
+                        Controller.DirectionInput input;
+                        if (Enum.TryParse(pair[0], out input))
                         {
-                            t.requiredInputs.Add((Controller.DirectionInput)Enum.Parse(typeof(Controller.DirectionInput), pair[0]));
+                            t.requiredInputs.Add(input);
                             t.requiredInputPositions.Add(Number(pair[1]));
                         }
                         else
@@ -257,16 +242,18 @@ public class FloorGenerator : MonoBehaviour
     {
         mission = MissionManager.Instance.Current;
         int target = Mathf.Clamp(mission.missionDiffAdd + (int)mission.missionDifficulty * difficultyStep, ItemPattern.MIN_DIFFICULTY, ItemPattern.MAX_DIFFICULTY);
-        List<ItemPattern> own;
-        matchingMission = byMission.TryGetValue(mission.missionIndex, out own) ? Match(own, target) : new List<ItemPattern>();
-        matchingCommon = Match(common, target);
+        matchingMission = Match(mission.missionIndex, target);
+        matchingCommon = Match(-1, target);
         if (matchingCommon.Count == 0)
-            matchingCommon = common;
+            matchingCommon = patterns[-1];
     }
 
     // those in the window below the target, else all easier ones
-    List<ItemPattern> Match(List<ItemPattern> list, int target)
+    List<ItemPattern> Match(int missionIndex, int target)
     {
+        List<ItemPattern> list;
+        if (!patterns.TryGetValue(missionIndex, out list))
+            return new List<ItemPattern>();
         List<ItemPattern> result = list.FindAll(p => p.difficulty <= target && p.difficulty >= target - difficultyWindow);
         return result.Count > 0 ? result : list.FindAll(p => p.difficulty <= target);
     }
@@ -302,14 +289,14 @@ public class FloorGenerator : MonoBehaviour
     {
         if (nextSegment >= plan.Count)
             return;
-        Segment s = plan[nextSegment++];
-        Tile tile = new Tile { start = nextZ, end = nextZ + (s == Segment.Transition ? TransitionLength : TileLength) };
-        if (s == Segment.End)
+        bool transition = plan[nextSegment] == TransitionLength;
+        Tile tile = new Tile { start = nextZ, end = nextZ + plan[nextSegment++] };
+        if (nextSegment == plan.Count)
             tile.floor = PoolManagerHelper.Spawn(settingItem.levelEndPrefab.transform, new Vector3(0f, 0f, nextZ), true);
         else
         {
-            tile.floor = PoolManagerHelper.SpawnFloor(nextZ, s == Segment.Transition);
-            if (s == Segment.Pattern)
+            tile.floor = PoolManagerHelper.SpawnFloor(nextZ, transition);
+            if (!transition && nextSegment > 1)
             {
                 ItemPattern p = NextPattern();
                 if (p != null)
@@ -320,7 +307,7 @@ public class FloorGenerator : MonoBehaviour
                 if (patternStartPrefab != null)
                     tile.items.Add(PoolManagerHelper.Spawn(patternStartPrefab, new Vector3(0f, 0f, nextZ), false));
             }
-            else if (s == Segment.Transition && transitions.Count > 0)
+            else if (transition && transitions.Count > 0)
                 PlaceItems(tile, transitions[Random.Range(0, transitions.Count)].Lines, false);
             Decorate(tile);
         }
@@ -374,15 +361,15 @@ public class FloorGenerator : MonoBehaviour
     void Decorate(Tile tile)
     {
         float side = Random.Range(0, 2) == 0 ? -decorationX : decorationX;
-        Spawn(tile, settingItem.sideDecorationsPrefabs, new Vector3(side, 0f, tile.start + Random.Range(0f, 20f)));
-        Spawn(tile, settingItem.decorationsPrefabs, new Vector3(-2f * side, 0f, tile.start + Random.Range(20f, 30f)));
-        Spawn(tile, settingItem.cloudsPrefabs, new Vector3(Random.Range(-2f, 2f) * decorationX, cloudHeight, tile.start + Random.Range(0f, 30f)));
+        Spawn(tile, settingItem.sideDecorationsPrefabs, side, 0f);
+        Spawn(tile, settingItem.decorationsPrefabs, -2f * side, 0f);
+        Spawn(tile, settingItem.cloudsPrefabs, Random.Range(-2f, 2f) * decorationX, cloudHeight);
     }
 
-    void Spawn(Tile tile, List<GameObject> list, Vector3 pos)
+    void Spawn(Tile tile, List<GameObject> list, float x, float y)
     {
-        if (list != null && list.Count > 0)
-            tile.items.Add(PoolManagerHelper.Spawn(list[Random.Range(0, list.Count)].transform, pos, true));
+        if (list.Count > 0)
+            tile.items.Add(PoolManagerHelper.Spawn(list[Random.Range(0, list.Count)].transform, new Vector3(x, y, tile.start + Random.Range(0f, 30f)), true));
     }
 
     void Update()

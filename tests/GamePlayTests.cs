@@ -169,6 +169,7 @@ public class GamePlayTests
         Assert.NotEqual(string.Empty, FloorGenerator.Instance.GetPatternIdAtPosition(75f));
 
         Play(0, () => Complete(0, Difficulty.EASY));
+        EngineHost.Run(1f);
         Click("ComixButton");
         EngineHost.Run(5f);
         Assert.True(Shown("DifficultyTutorialText"));
@@ -190,6 +191,7 @@ public class GamePlayTests
 
         MissionManager.Instance.Current = MissionManager.Instance.missions[2];
         GameAttribute.gameAttribute.isPlaying = true;
+        Controller.instace.blockInput = false;
         BonusGenerator fresh = new GameObject("Bonuses").AddComponent<BonusGenerator>();
         Transform t = new GameObject("Bonus").transform;
         fresh.AddLastGeneratedBonus(Item.TypeItem.ItemJump, t);

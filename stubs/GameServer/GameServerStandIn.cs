@@ -64,11 +64,18 @@ public class GameServerStandIn : IDisposable
             }
         }
         byte[] body = Encoding.UTF8.GetBytes(JsonSerializer.Serialize(answer));
-        context.Response.StatusCode = status;
-        context.Response.ContentType = "application/json";
-        context.Response.ContentLength64 = body.Length;
-        context.Response.OutputStream.Write(body, 0, body.Length);
-        context.Response.Close();
+        try
+        {
+            context.Response.StatusCode = status;
+            context.Response.ContentType = "application/json";
+            context.Response.ContentLength64 = body.Length;
+            context.Response.OutputStream.Write(body, 0, body.Length);
+            context.Response.Close();
+        }
+        catch (Exception)
+        {
+            // the client went away
+        }
     }
 
     object Answer(NameValueCollection q)

@@ -188,7 +188,7 @@ namespace UnityEngine
         {
             if (c.wait is Coroutine n) return n.done;
             if (Time.frameCount <= c.frame || Time.time < c.until) return false;
-            return c.wait is AsyncOperation op ? op.isDone : !(c.wait is WWW w) || w.isDone;
+            return c.wait is AsyncOperation op ? op.isDone : !(c.wait is WWW w) || w.isDone || w.WaitFrame();
         }
 
         internal static void StopRoutines(MonoBehaviour owner, string method, IEnumerator it)

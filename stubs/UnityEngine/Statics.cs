@@ -236,6 +236,8 @@ namespace UnityEngine
 
         public string url { get; }
         public bool isDone => task.IsCompleted;
+        // Frames take no real time here, so a frame waiting on the answer gives it up to a frame's time.
+        internal bool WaitFrame() => task.Wait(TimeSpan.FromSeconds(EngineHost.FrameTime));
         public string error => isDone ? err : null;
         public string text => isDone && data != null ? Encoding.UTF8.GetString(data) : "";
         public Texture2D texture => new Texture2D(2, 2);

@@ -153,16 +153,16 @@ public static class GamePlayScene
         delay.boostersTutorialText = Inactive(Text("BoostersTutorialText", start, "boosters_tutorial").gameObject);
         delay.boostersMarker = Marker("BoostersMarker", start);
 
+        // the toggles come first, so they have started when the selector starts listening
         GameObject selector = panels.difficultySelector = Go("DifficultySelector", start);
-        DifficultySelector ds = selector.AddComponent<DifficultySelector>();
-        ds.difficulties = new UIToggle[3];
+        UIToggle[] toggles = new UIToggle[3];
         string[] names = { "Easy", "Medium", "Hard" };
         for (int i = 0; i < 3; i++)
         {
-            ds.difficulties[i] = Toggle(names[i] + "Toggle", selector, 1);
-            Text(names[i] + "Caption", ds.difficulties[i].gameObject, names[i].ToLower());
+            toggles[i] = Toggle(names[i] + "Toggle", selector, 1, i == 0);
+            Text(names[i] + "Caption", toggles[i].gameObject, names[i].ToLower());
         }
-        ds.difficulties[0].startsActive = ds.difficulties[0].value = true;
+        Add<DifficultySelector>("DifficultyChoice", selector).difficulties = toggles;
         delay.difficultyTutorial = Inactive(Go("DifficultyTutorial", start));
         delay.difficultyTutorialText = Inactive(Text("DifficultyTutorialText", delay.difficultyTutorial, "difficulty_tutorial").gameObject);
         delay.difficultyMarker = Marker("DifficultyMarker", start);
@@ -434,7 +434,7 @@ public static class GamePlayScene
     }
 
     // Placeholder prefabs, made once per engine run: blank art, colliders of the items' sizes.
-    static List<SettingItem> SettingItems()
+    public static List<SettingItem> SettingItems()
     {
         if (settingItems != null && settingItems[0].floorPrefab != null)
             return settingItems;
