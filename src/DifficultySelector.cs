@@ -73,6 +73,8 @@ public class DifficultySelector : MonoBehaviour
 
     public void setDifficulty()
     {
+        // The toggle that the group switches off calls in too; only the one switched on applies.
+        if (UIToggle.current != null && !UIToggle.current.value) return;
         setDifficultyInternal(false);
     }
 }

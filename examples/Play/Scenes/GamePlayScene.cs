@@ -194,7 +194,7 @@ public static class GamePlayScene
         end.list = Go("TopList", go);
         for (int i = 1; i <= 5; i++)
         {
-            Label("FriendName" + i, end.list);
+            Label("FriendName" + i, end.list).height = 20;
             Label("FriendScore" + i, end.list);
             Add<UITexture>("FriendAvatar" + i, end.list);
         }
