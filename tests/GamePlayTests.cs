@@ -1,35 +1,10 @@
-using System;
 using UnityEngine;
 using Xunit;
+using static TestScenes;
 
 // Jobs 10 to 13 played through the GamePlay scene of examples/Play, and which bonuses may be generated.
 public class GamePlayTests
 {
-    // The splash and the title first (the managers kept across scenes), then the mission's level.
-    static void Play(int index, Action savedData = null)
-    {
-        EngineHost.Reset();
-        PlaySetup.Start();
-        if (savedData != null) savedData();
-        EngineHost.LoadScene("Splash");
-        EngineHost.Run(6f);
-        Replay(index);
-    }
-
-    static void Replay(int index)
-    {
-        MissionManager.Instance.Current = MissionManager.Instance.missions[index];
-        Application.LoadLevel("GamePlay");
-        EngineHost.Run(0.2f);
-    }
-
-    static void Complete(int index, Difficulty difficulty)
-    {
-        Mission m = new Mission { missionIndex = index };
-        m.IsMissionCompleted = true;
-        m.TopDifficulty = difficulty;
-    }
-
     // the map and boosters hints already seen
     static void Hinted()
     {

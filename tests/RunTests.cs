@@ -1,24 +1,13 @@
 using System;
 using UnityEngine;
 using Xunit;
+using static TestScenes;
 
 // Jobs 14 to 20 played through the GamePlay scene of examples/Play, and the run's rules.
 public class RunTests
 {
     static GameAttribute Ga { get { return GameAttribute.gameAttribute; } }
     static Controller Player { get { return Controller.instace; } }
-
-    static void Play(int index, Action savedData = null)
-    {
-        EngineHost.Reset();
-        PlaySetup.Start();
-        if (savedData != null) savedData();
-        EngineHost.LoadScene("Splash");
-        EngineHost.Run(6f);
-        MissionManager.Instance.Current = MissionManager.Instance.missions[index];
-        Application.LoadLevel("GamePlay");
-        EngineHost.Run(0.2f);
-    }
 
     // the map and boosters hints seen, the countdown over; an empty road, items put by the test
     static void StartRun(Action savedData = null, int index = 2, string booster = null)

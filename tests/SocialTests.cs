@@ -52,12 +52,10 @@ public class SocialTests
         EngineHost.Run(5f);
     }
 
+    // the launch the other tests share, with 8 seconds on the splash and the title
     static void Launch()
     {
-        EngineHost.Reset();
-        PlaySetup.Start();
-        EngineHost.LoadScene("Splash");
-        EngineHost.Run(8f);
+        TestScenes.Launch(null, 8f);
     }
 
     // the first mission with its tutorial, played to its end

@@ -1,26 +1,10 @@
-using System;
 using UnityEngine;
 using Xunit;
+using static TestScenes;
 
 // Jobs 1 to 9 and 22 played through the Splash and TitleScene scenes of examples/Play.
 public class TitleTests
 {
-    static void Launch(Action savedData = null)
-    {
-        EngineHost.Reset();
-        PlaySetup.Start();
-        if (savedData != null) savedData();
-        EngineHost.LoadScene("Splash");
-        EngineHost.Run(6f);
-    }
-
-    static void Complete(int index, Difficulty difficulty)
-    {
-        Mission m = new Mission { missionIndex = index };
-        m.IsMissionCompleted = true;
-        m.TopDifficulty = difficulty;
-    }
-
     static GameObject Find(string name)
     {
         return GameObject.Find(name);

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -107,5 +108,78 @@ public static class SceneKit
             return EngineHost.CreatePrefab(name);
         }
         return Go(name, parent);
+    }
+
+    // A resource's count on the resources panel: its label, and the plus button by it that opens the shop.
+    public static UILabel ResourceLabel(GameObject parent, string name, List<GameObject> pluses, EventDelegate.Callback onPlus)
+    {
+        UILabel label = Label(name + "Label", parent);
+        label.alignment = NGUIText.Alignment.Left;
+        UIButton plus = Button(name + "Plus", parent, onPlus);
+        plus.gameObject.AddComponent<UISprite>().spriteName = "icn_plus";
+        AnchorToLabel anchor = plus.gameObject.AddComponent<AnchorToLabel>();
+        anchor.Label = label;
+        anchor.Offset = 10f;
+        pluses.Add(plus.gameObject);
+        return label;
+    }
+
+    // The boosters shop's items, one a booster; each scene captions the buy buttons its own way.
+    public static void BoostItems(GameObject boosts, UIAtlas atlas, Func<UIButton, string, UIButton> caption)
+    {
+        int[] prices = { 300, 3, 500, 5 };
+        string[] icons = { "icn_rocket", "icn_shark", "icn_coin_x2", "icn_coin_x5" };
+        for (int i = 0; i < prices.Length; i++)
+        {
+            Boosters.Booster booster = (Boosters.Booster)i;
+            GameObject go = Go("Boost_" + booster, boosts);
+            InitBuyBoostButton button = go.AddComponent<InitBuyBoostButton>();
+            button.booster = booster;
+            button.price = prices[i];
+            button.count = 3;
+            button.milk = i % 2 == 1;
+            button.labelPrice = Label("BoostPrice_" + booster, go);
+            button.labelCount = Label("BoostCount_" + booster, go);
+            button.boosterIcon = Sprite("BoostIcon_" + booster, go, icons[i], atlas);
+            button.resource = Sprite("BoostResource_" + booster, go, null, atlas);
+            caption(Button("BuyBoost_" + booster, go, button.BuyBooster), "buy");
+        }
+    }
+
+    // The store popup's inside, below its title: GenerateShop over a scrolling table holding the milk
+    // and coin prototypes it copies, and the buttons that scroll it. Returns the scrolling pack.
+    public static GameObject FillStore(GameObject store, UIAtlas atlas)
+    {
+        GenerateShop shop = store.AddComponent<GenerateShop>();
+        shop.store = store;
+        store.AddComponent<ScrollingInitHack>();
+        GameObject scroll = Go("StorePack", store);
+        scroll.AddComponent<UIPanel>();
+        UIScrollView view = scroll.AddComponent<UIScrollView>();
+        GameObject table = Go("StoreTable", scroll);
+        table.AddComponent<UITable>().padding = new Vector2(0f, 4f);
+        shop.milk = ShopItem("MilkProto", table, true, atlas);
+        shop.coin = ShopItem("CoinProto", table, false, atlas);
+        ScrollOnClick scroller = store.AddComponent<ScrollOnClick>();
+        scroller.scroller = view;
+        Button("StoreUp", store, scroller.ScrollUp);
+        Button("StoreDown", store, scroller.ScrollDown);
+        return scroll;
+    }
+
+    static GameObject ShopItem(string name, GameObject parent, bool milk, UIAtlas atlas)
+    {
+        GameObject go = Go(name, parent);
+        Sprite("ItemBack", go, "button", atlas).height = 120;
+        InitShopItem item = go.AddComponent<InitShopItem>();
+        item.milk = milk;
+        item.priceLabel = Label("Price", go);
+        item.countLabel = Label("Count", go);
+        item.centerLabel = Label("Name", go);
+        item.itemResource = Sprite("ItemResource", go, null, atlas);
+        item.priceResource = Sprite("PriceResource", go, "icn_resource_milk", atlas);
+        go.AddComponent<BoxCollider>();
+        EventDelegate.Add(go.AddComponent<UIButton>().onClick, item.Buy);
+        return go;
     }
 }

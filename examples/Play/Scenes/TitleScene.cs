@@ -156,15 +156,7 @@ public static class TitleScene
     static UILabel Resource(GameObject parent, string name, string icon, List<GameObject> pluses)
     {
         Sprite(name + "Icon", parent, icon, atlas);
-        UILabel label = Label(name + "Label", parent);
-        label.alignment = NGUIText.Alignment.Left;
-        UIButton plus = Button(name + "Plus", parent, panels.ShowShop);
-        plus.gameObject.AddComponent<UISprite>().spriteName = "icn_plus";
-        AnchorToLabel anchor = plus.gameObject.AddComponent<AnchorToLabel>();
-        anchor.Label = label;
-        anchor.Offset = 10f;
-        pluses.Add(plus.gameObject);
-        return label;
+        return ResourceLabel(parent, name, pluses, panels.ShowShop);
     }
 
     static void BuildSettings(GameObject root)
@@ -210,23 +202,7 @@ public static class TitleScene
     static void BuildBoosts(GameObject root)
     {
         GameObject boosts = panels.shopBoosts = Popup("ShopBoosts", root);
-        int[] prices = { 300, 3, 500, 5 };
-        string[] icons = { "icn_rocket", "icn_shark", "icn_coin_x2", "icn_coin_x5" };
-        for (int i = 0; i < prices.Length; i++)
-        {
-            Boosters.Booster booster = (Boosters.Booster)i;
-            GameObject go = Go("Boost_" + booster, boosts);
-            InitBuyBoostButton button = go.AddComponent<InitBuyBoostButton>();
-            button.booster = booster;
-            button.price = prices[i];
-            button.count = 3;
-            button.milk = i % 2 == 1;
-            button.labelPrice = Label("BoostPrice_" + booster, go);
-            button.labelCount = Label("BoostCount_" + booster, go);
-            button.boosterIcon = Sprite("BoostIcon_" + booster, go, icons[i], atlas);
-            button.resource = Sprite("BoostResource_" + booster, go, null, atlas);
-            Caption(Button("BuyBoost_" + booster, go, button.BuyBooster), "buy");
-        }
+        BoostItems(boosts, atlas, Caption);
         panels.shopBoostsControls = Popup("BoostsControls", root);
         Back("BoostsBack", panels.shopBoostsControls);
         Caption(Button("ToStoreBtn", panels.shopBoostsControls, panels.ShowShop), "shop");
@@ -236,40 +212,11 @@ public static class TitleScene
     {
         GameObject store = panels.shopStore = Popup("ShopStore", root);
         Text("StoreTitle", store, "shop");
-        GenerateShop shop = store.AddComponent<GenerateShop>();
-        shop.store = store;
-        store.AddComponent<ScrollingInitHack>();
-        GameObject scroll = panels.shopPack = Go("StorePack", store);
-        scroll.AddComponent<UIPanel>();
-        UIScrollView view = scroll.AddComponent<UIScrollView>();
-        GameObject table = Go("StoreTable", scroll);
-        table.AddComponent<UITable>().padding = new Vector2(0f, 4f);
-        shop.milk = ShopItem("MilkProto", table, true);
-        shop.coin = ShopItem("CoinProto", table, false);
-        ScrollOnClick scroller = store.AddComponent<ScrollOnClick>();
-        scroller.scroller = view;
-        Button("StoreUp", store, scroller.ScrollUp);
-        Button("StoreDown", store, scroller.ScrollDown);
+        panels.shopPack = FillStore(store, atlas);
 
         panels.shopStoreControls = Popup("StoreControls", root);
         Back("StoreBack", panels.shopStoreControls);
         Caption(Button("ToBoostsBtn", panels.shopStoreControls, panels.ShowBoosts), "boosts");
-    }
-
-    static GameObject ShopItem(string name, GameObject parent, bool milk)
-    {
-        GameObject go = Go(name, parent);
-        go.AddComponent<BoxCollider>();
-        Sprite("ItemBack", go, "button", atlas).height = 120;
-        InitShopItem item = go.AddComponent<InitShopItem>();
-        item.milk = milk;
-        item.priceLabel = Label("Price", go);
-        item.countLabel = Label("Count", go);
-        item.centerLabel = Label("Name", go);
-        item.itemResource = Sprite("ItemResource", go, null, atlas);
-        item.priceResource = Sprite("PriceResource", go, "icn_resource_milk", atlas);
-        EventDelegate.Add(go.AddComponent<UIButton>().onClick, item.Buy);
-        return go;
     }
 
     static UIButton Caption(UIButton button, string key)
