@@ -184,4 +184,33 @@ public class GamePlayTests
         GameController.instace.isMagicBoxGenerated = true;
         Assert.False(fresh.CanGenerateBonus(Item.TypeItem.MagicBox));
     }
+
+    // Job 22 on the GamePlay side: the mission id label, the old pause window and its buttons.
+    [Fact]
+    public void HudHelperComponentsShowTheMissionPauseResumeAndLeave()
+    {
+        AppParameters.CurrentReleaseType = ReleaseType.Beta;
+        try
+        {
+            Play(1, Hinted);
+        }
+        finally
+        {
+            AppParameters.CurrentReleaseType = ReleaseType.Release;
+        }
+        Assert.Equal("Mission: 1", Text("MissionId"));
+        EngineHost.Run(3f);
+        Assert.True(EngineHost.Click("PauseMenuButton"));
+        Assert.True(Shown("PauseMenu"));
+        Assert.Equal(0f, Time.timeScale);
+        Assert.True(EngineHost.Click("PauseMenuResume"));
+        Assert.False(Shown("PauseMenu"));
+        Assert.Equal(1f, Time.timeScale);
+        GameAttribute.gameAttribute.coin = 5;
+        EngineHost.Click("PauseMenuButton");
+        Assert.True(EngineHost.Click("ExitBtn"));
+        Assert.Equal(0f, GameAttribute.gameAttribute.coin);
+        EngineHost.Run(1f);
+        Assert.Equal("TitleScene", Application.loadedLevelName);
+    }
 }
