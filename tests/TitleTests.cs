@@ -39,8 +39,8 @@ public class TitleTests
         Assert.Equal("Russian", Localization.language);
         Assert.Equal("Text_RU_SD", SplashScene.TextAtlas.replacement.name);
         Assert.Equal("Common_SD", SplashScene.CommonAtlas.replacement.name);
-        // 2 floors x3, 2 level ends x1, 10 coins, 3 obstacles, 2 bonuses
-        Assert.Equal(23, PoolManagerHelper.Pool.transform.childCount);
+        // 2 floors x3, 2 level ends x1, 3 pattern start markers, 5 pickup effects
+        Assert.Equal(16, PoolManagerHelper.Pool.transform.childCount);
         Assert.NotNull(Find("TitleUI"));
         Assert.NotNull(Find("Splash"));
         Assert.Equal("TitleScene", SoundManager.CurrentConnection);

@@ -57,10 +57,13 @@ public static class SplashScene
         Fading(controller.Sprite1.gameObject);
         Fading(controller.Sprite2.gameObject);
 
-        controller.FloorPrefabs = new List<GameObject> { Prefab("Floor_Meadows"), Prefab("Floor_Mountains") };
-        controller.OneTimePrefabs = new List<GameObject> { Prefab("LevelEnd_Meadows"), Prefab("LevelEnd_Mountains") };
-        controller.CommonPrefabs = new List<SplashPreloadItem> { Preload("Coin", 10), Preload("Obstacle", 3) };
-        controller.OtherItems = new List<SplashPreloadItem> { Preload("Bonus", 2) };
+        // the GamePlay scene's prefabs: its tiles, and what it spawns from the Floor pool (markers, effects)
+        List<SettingItem> settingItems = GamePlayScene.SettingItems();
+        controller.FloorPrefabs = settingItems.ConvertAll(x => x.floorPrefab);
+        controller.OneTimePrefabs = settingItems.ConvertAll(x => x.levelEndPrefab);
+        GameObject marker = settingItems[0].itemsPrefabs.Find(x => x.GetComponent<PatternStart>() != null);
+        controller.CommonPrefabs = new List<SplashPreloadItem> { Preload(marker.transform, 3) };
+        controller.OtherItems = new List<SplashPreloadItem> { Preload(settingItems[0].itemsPrefabs[0].GetComponent<Item>().effect, 5) };
     }
 
     static void RegisterAtlases(string name, int logoWidth)
@@ -83,10 +86,10 @@ public static class SplashScene
         go.AddComponent<TweenAlpha>().enabled = false;
     }
 
-    static SplashPreloadItem Preload(string name, int count)
+    static SplashPreloadItem Preload(Transform prefab, int count)
     {
         SplashPreloadItem item = new SplashPreloadItem();
-        item.Item = Prefab(name).transform;
+        item.Item = prefab;
         item.Count = count;
         item.UpdateName();
         return item;
