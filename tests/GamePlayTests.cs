@@ -123,6 +123,17 @@ public class GamePlayTests
         Click("Booster_START");
         Assert.False(Boosters.IsActiveBooster(Boosters.Booster.START));
         Assert.True(Shown("ShopStore"));
+
+        // START and SUPER_START exclude each other, their toggles too
+        PlayerPrefsSecured.SetInt("booster_START", 1);
+        PlayerPrefsSecured.SetInt("booster_SUPER_START", 1);
+        Replay(1);
+        EngineHost.Run(1.6f);
+        Click("Booster_START");
+        Click("Booster_SUPER_START");
+        Assert.True(Boosters.IsActiveBooster(Boosters.Booster.SUPER_START));
+        Assert.False(Boosters.IsActiveBooster(Boosters.Booster.START));
+        Assert.False(GameObject.Find("Booster_START").GetComponent<UIToggle>().value);
     }
 
     [Fact]
@@ -207,7 +218,6 @@ public class GamePlayTests
         Assert.False(Shown("PauseMenu"));
         Assert.Equal(1f, Time.timeScale);
         GameAttribute.gameAttribute.coin = 5;
-        EngineHost.Click("PauseMenuButton");
         Assert.True(EngineHost.Click("ExitBtn"));
         Assert.Equal(0f, GameAttribute.gameAttribute.coin);
         EngineHost.Run(1f);

@@ -131,7 +131,9 @@ public static class GamePlayScene
         for (int i = 0; i < prices.Length; i++)
         {
             Boosters.Booster kind = (Boosters.Booster)i;
-            UIToggle toggle = Toggle("Booster_" + kind, boosters);
+            // START and SUPER_START exclude each other, so their toggles share a group
+            UIToggle toggle = Toggle("Booster_" + kind, boosters, i < 2 ? 2 : 0);
+            toggle.optionCanBeNone = true;
             Boosters b = toggle.gameObject.AddComponent<Boosters>();
             Label("BoosterCount_" + kind, toggle.gameObject);
             b.booster = kind;
@@ -218,6 +220,7 @@ public static class GamePlayScene
 
         UIButton pause = Button("PauseButton", root, panels.ShowPaused);
         pause.gameObject.AddComponent<UISprite>().spriteName = "button";
+        Inactive(pause.gameObject);
         panels.pauseBtn = pm.pauseButton = pc.pauseButton = pause.gameObject;
     }
 
@@ -320,8 +323,8 @@ public static class GamePlayScene
         close.action = PopupWindow.popupAction.HIDE_POPUP;
         close.text = close.gameObject.AddComponent<GUIText>();
         close.delay = 3;
-        Add<NavButton>("RestartBtn", menu).levelName = "GamePlay";
-        Add<NavButton>("ExitBtn", menu).levelName = "TitleScene";
+        Add<NavButton>("RestartBtn", go).levelName = "GamePlay";
+        Add<NavButton>("ExitBtn", go).levelName = "TitleScene";
     }
 
     static void BuildWorld()
