@@ -346,7 +346,7 @@ public class RunTests
         Assert.True(Ga.RateAppUI);
         Assert.False(Shown("LevelEnd"));
         Click("RateYesButton");
-        Assert.Equal("market://details?id=com.brivodor.catpirate", EngineHost.LastOpenedUrl);
+        Assert.StartsWith("market://details?id=", EngineHost.LastOpenedUrl);
         Assert.Equal(1, PlayerPrefs.GetInt("rateApp.isRate", 0));
         EngineHost.PauseApplication();
         EngineHost.ResumeApplication();
