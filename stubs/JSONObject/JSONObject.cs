@@ -20,10 +20,6 @@ public class JSONObject
     public bool b;
     string raw;
 
-    public JSONObject()
-    {
-    }
-
     public JSONObject(string json)
     {
         try
@@ -81,11 +77,7 @@ public class JSONObject
 
     public int Count => list.Count;
 
-    public JSONObject this[int index] => index >= 0 && index < list.Count ? list[index] : null;
-
     public JSONObject this[string name] => GetField(name);
-
-    public bool HasField(string name) => GetField(name) != null;
 
     public JSONObject GetField(string name)
     {

@@ -5,7 +5,7 @@ using UnityEngine;
 
 public enum LeanTweenType
 {
-    notUsed, linear
+    linear
 }
 
 public class LTDescr

@@ -4,14 +4,12 @@ using UnityEngine;
 
 public class UIButton : MonoBehaviour
 {
-    public static UIButton current;
     public List<EventDelegate> onClick = new List<EventDelegate>();
     string mNormal;
 
     public bool isEnabled
     {
         get { return enabled && gameObject.activeInHierarchy; }
-        set { enabled = value; }
     }
 
     // The sprite on the same object shows the normal state.
@@ -33,10 +31,7 @@ public class UIButton : MonoBehaviour
     protected void OnClick()
     {
         if (!isEnabled) return;
-        UIButton prev = current;
-        current = this;
         EventDelegate.Execute(onClick);
-        current = prev;
     }
 }
 
@@ -119,29 +114,17 @@ public class UIToggle : MonoBehaviour
 
 public class UIProgressBar : MonoBehaviour
 {
-    public static UIProgressBar current;
-    public List<EventDelegate> onChange = new List<EventDelegate>();
     float mValue = 1f;
 
     public float value
     {
         get { return mValue; }
-        set
-        {
-            float v = Mathf.Clamp01(value);
-            if (v == mValue) return;
-            mValue = v;
-            UIProgressBar prev = current;
-            current = this;
-            EventDelegate.Execute(onChange);
-            current = prev;
-        }
+        set { mValue = Mathf.Clamp01(value); }
     }
 }
 
 public class UIScrollView : MonoBehaviour
 {
-    public float scrollStep = 100f;
     Vector3 mStart;
     bool mStartSet;
 
@@ -168,7 +151,7 @@ public class UIScrollView : MonoBehaviour
     // A positive delta (wheel up) brings the upper content into view.
     public void Scroll(float delta)
     {
-        MoveRelative(new Vector3(0f, -delta * scrollStep, 0f));
+        MoveRelative(new Vector3(0f, -delta * 100f, 0f));
     }
 
     public void ResetPosition()
@@ -181,7 +164,6 @@ public class UIScrollView : MonoBehaviour
 public class UITable : MonoBehaviour
 {
     public Vector2 padding;
-    public bool hideInactive = true;
 
     // Children go top to bottom in name order, each as tall as its tallest widget.
     public void Reposition()
@@ -190,7 +172,7 @@ public class UITable : MonoBehaviour
         for (int i = 0; i < transform.childCount; i++)
         {
             Transform t = transform.GetChild(i);
-            if (!hideInactive || t.gameObject.activeSelf) items.Add(t);
+            if (t.gameObject.activeSelf) items.Add(t);
         }
         items.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
         float y = 0f;

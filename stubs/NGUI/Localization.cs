@@ -19,8 +19,6 @@ public static class Localization
         };
     }
 
-    public static string[] knownLanguages { get { return mLanguages; } }
-
     // Changing the language sends OnLocalize to every active scene object.
     public static string language
     {

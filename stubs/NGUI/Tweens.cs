@@ -47,13 +47,6 @@ public class EventDelegate
         return true;
     }
 
-    public static void Set(List<EventDelegate> list, Callback callback)
-    {
-        if (list == null) return;
-        list.Clear();
-        Add(list, callback);
-    }
-
     // Runs the delegates present at the call; one-shot ones leave the list first, so a callback may add itself again.
     public static void Execute(List<EventDelegate> list)
     {
@@ -69,7 +62,6 @@ public class EventDelegate
 
 public abstract class UITweener : MonoBehaviour
 {
-    public static UITweener current;
     public List<EventDelegate> onFinished = new List<EventDelegate>();
     public bool ignoreTimeScale = true;
     public float delay;
@@ -81,11 +73,8 @@ public abstract class UITweener : MonoBehaviour
 
     public float tweenFactor
     {
-        get { return mFactor; }
         set { mFactor = Mathf.Clamp01(value); OnUpdate(mFactor); }
     }
-
-    public int direction { get { return mDirection; } }
 
     public void Play(bool forward)
     {
@@ -130,10 +119,7 @@ public abstract class UITweener : MonoBehaviour
         if (finished)
         {
             enabled = false;
-            UITweener prev = current;
-            current = this;
             EventDelegate.Execute(onFinished);
-            current = prev;
         }
     }
 
@@ -144,21 +130,14 @@ public class TweenAlpha : UITweener
 {
     public float from = 1f;
     public float to = 1f;
-    float mOwnAlpha = 1f;
 
     // The alpha of the widget or panel on this object.
     public float value
     {
-        get
-        {
-            UIRect r = GetComponent<UIRect>();
-            return r != null ? r.alpha : mOwnAlpha;
-        }
         set
         {
             UIRect r = GetComponent<UIRect>();
             if (r != null) r.alpha = value;
-            else mOwnAlpha = value;
         }
     }
 

@@ -29,7 +29,7 @@ public static class NGUIText
 {
     public enum Alignment
     {
-        Automatic, Left, Center, Right, Justified
+        Automatic, Left, Right
     }
 
     public static float fontScale = 1f;

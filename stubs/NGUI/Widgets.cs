@@ -6,7 +6,6 @@ public abstract class UIRect : MonoBehaviour
 {
     public class AnchorPoint
     {
-        public Transform target;
         public float relative;
         public int absolute;
 
@@ -31,37 +30,8 @@ public abstract class UIRect : MonoBehaviour
     public Transform cachedTransform { get { return transform; } }
     public abstract float alpha { get; set; }
 
-    public bool isAnchored
-    {
-        get { return leftAnchor.target != null || rightAnchor.target != null || bottomAnchor.target != null || topAnchor.target != null; }
-    }
-
     public void UpdateAnchors()
     {
-        if (isAnchored)
-        {
-            OnAnchor();
-        }
-    }
-
-    protected virtual void OnAnchor()
-    {
-    }
-
-    protected void Update()
-    {
-        UpdateAnchors();
-    }
-
-    // The anchor's edge in this rect's parent space: a widget target gives its own box, anything else the screen.
-    protected float Edge(AnchorPoint a, bool horizontal)
-    {
-        Transform parent = transform.parent;
-        Vector3 p = a.target.position - (parent != null ? parent.position : Vector3.zero);
-        UIWidget w = a.target.GetComponent<UIWidget>();
-        float size = w != null ? (horizontal ? w.width : w.height) : (horizontal ? Screen.width : Screen.height);
-        float lo = (horizontal ? p.x : p.y) - size * 0.5f;
-        return lo + size * a.relative + a.absolute;
     }
 }
 
@@ -73,7 +43,6 @@ public class UIWidget : UIRect
     }
 
     public Color color = Color.white;
-    public int depth;
     int mWidth = 100;
     int mHeight = 100;
     float mAspect = 1f;
@@ -101,7 +70,6 @@ public class UIWidget : UIRect
 
     public AspectRatioSource keepAspectRatio
     {
-        get { return mKeep; }
         set { mKeep = value; KeepAspect(); }
     }
 
@@ -121,25 +89,6 @@ public class UIWidget : UIRect
         {
             mWidth = Mathf.Max(Mathf.RoundToInt(mHeight * mAspect), 2);
         }
-    }
-
-    protected override void OnAnchor()
-    {
-        Vector3 pos = transform.localPosition;
-        float x0 = pos.x - mWidth * 0.5f, x1 = pos.x + mWidth * 0.5f;
-        float y0 = pos.y - mHeight * 0.5f, y1 = pos.y + mHeight * 0.5f;
-        if (leftAnchor.target != null) x0 = Edge(leftAnchor, true);
-        if (rightAnchor.target != null) x1 = Edge(rightAnchor, true);
-        else if (leftAnchor.target != null) x1 = x0 + mWidth;
-        if (leftAnchor.target == null && rightAnchor.target != null) x0 = x1 - mWidth;
-        if (bottomAnchor.target != null) y0 = Edge(bottomAnchor, false);
-        if (topAnchor.target != null) y1 = Edge(topAnchor, false);
-        else if (bottomAnchor.target != null) y1 = y0 + mHeight;
-        if (bottomAnchor.target == null && topAnchor.target != null) y0 = y1 - mHeight;
-        mWidth = Mathf.Max(Mathf.RoundToInt(x1 - x0), 2);
-        mHeight = Mathf.Max(Mathf.RoundToInt(y1 - y0), 2);
-        KeepAspect();
-        transform.localPosition = new Vector3((x0 + x1) * 0.5f, (y0 + y1) * 0.5f, pos.z);
     }
 }
 

@@ -4,19 +4,16 @@ using UnityEngine;
 
 public static class EtceteraAndroid
 {
-    public static string LastAlertTitle, LastAlertMessage, LastAlertPositive, LastAlertNegative;
+    public static string LastAlertTitle;
 
     static EtceteraAndroid()
     {
-        EngineHost.OnReset += () => LastAlertTitle = LastAlertMessage = LastAlertPositive = LastAlertNegative = null;
+        EngineHost.OnReset += () => LastAlertTitle = null;
     }
 
     public static void showAlert(string title, string message, string positiveButton, string negativeButton)
     {
         LastAlertTitle = title;
-        LastAlertMessage = message;
-        LastAlertPositive = positiveButton;
-        LastAlertNegative = negativeButton;
         Debug.Log("Alert: " + title + " | " + message + " [" + positiveButton + "] [" + negativeButton + "]");
     }
 }

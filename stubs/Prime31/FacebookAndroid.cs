@@ -5,10 +5,9 @@ using UnityEngine;
 
 public static class FacebookAndroid
 {
-    // settings: the user that a login gives, the friends' ids and names, and a login that the user cancels
+    // settings: the user that a login gives, the friends' ids and names
     public static string UserId = "100001", UserName = "Player";
     public static string[] FriendIds = { "100002", "100003" }, FriendNames = { "Anna Friend", "Boris Friend" };
-    public static bool CancelLogin;
 
     internal static bool session;
 
@@ -23,11 +22,6 @@ public static class FacebookAndroid
 
     public static void loginWithReadPermissions(string[] permissions)
     {
-        if (CancelLogin)
-        {
-            FacebookManager.RaiseLoginFailed("login cancelled");
-            return;
-        }
         session = true;
         Debug.Log("Facebook: logged in as " + UserName + " (" + UserId + ")");
         FacebookManager.RaiseSessionOpened();
@@ -36,11 +30,6 @@ public static class FacebookAndroid
     public static bool isSessionValid()
     {
         return session;
-    }
-
-    public static void logout()
-    {
-        session = false;
     }
 }
 

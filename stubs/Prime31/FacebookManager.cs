@@ -17,10 +17,4 @@ public class FacebookManager : MonoBehaviour
         if (sessionOpenedEvent != null)
             sessionOpenedEvent();
     }
-
-    internal static void RaiseLoginFailed(string error)
-    {
-        if (loginFailedEvent != null)
-            loginFailedEvent(error);
-    }
 }

@@ -17,19 +17,12 @@ namespace UnityEngine
         public Renderer renderer => go.GetComponent<Renderer>();
         public Animation animation => go.GetComponent<Animation>();
         public AudioSource audio => go.GetComponent<AudioSource>();
-        public Collider collider => go.GetComponent<Collider>();
-        public Camera camera => go.GetComponent<Camera>();
 
-        public Component GetComponent(Type type) => go.GetComponent(type);
         public T GetComponent<T>() => go.GetComponent<T>();
         public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
-
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.SendMessage(methodName, value, options);
-        public void SendMessage(string methodName, SendMessageOptions options) => go.SendMessage(methodName, null, options);
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.BroadcastMessage(methodName, parameter, options);
     }
 
     public class Behaviour : Component
@@ -54,21 +47,11 @@ namespace UnityEngine
         internal readonly Action[] calls = new Action[3];
 
         public Coroutine StartCoroutine(IEnumerator routine) => Runtime.StartRoutine(this, routine, null);
-        public Coroutine StartCoroutine(string methodName, object value = null)
-        {
-            var m = Runtime.FindMethod(GetType(), methodName);
-            if (m != null) return Runtime.StartRoutine(this, m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null) as IEnumerator, methodName);
-            Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
-            return null;
-        }
-        public void StopCoroutine(string methodName) => Runtime.StopRoutines(this, methodName, null);
-        public void StopCoroutine(IEnumerator routine) => Runtime.StopRoutines(this, null, routine);
-        public void StopAllCoroutines() => Runtime.StopRoutines(this, null, null);
+        public void StopCoroutine(string methodName) => Runtime.StopRoutines(this, methodName);
+        public void StopAllCoroutines() => Runtime.StopRoutines(this, null);
 
-        public void Invoke(string methodName, float time) => Runtime.AddInvoke(this, methodName, time, -1f);
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => Runtime.AddInvoke(this, methodName, time, repeatRate);
+        public void Invoke(string methodName, float time) => Runtime.AddInvoke(this, methodName, time);
         public void CancelInvoke(string methodName = null) => Runtime.CancelInvokes(this, methodName);
-        public bool IsInvoking(string methodName = null) => Runtime.IsInvoking(this, methodName);
 
         public static void print(object message) => Debug.Log(message);
     }

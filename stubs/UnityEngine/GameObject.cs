@@ -15,7 +15,6 @@ namespace UnityEngine
         public int layer;
         public bool isStatic;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -25,7 +24,6 @@ namespace UnityEngine
         }
 
         public Transform transform => (Transform)components[0];
-        public GameObject gameObject => this;
         public bool activeSelf => activeSelfField;
         public bool activeInHierarchy
         {
@@ -46,7 +44,6 @@ namespace UnityEngine
             if (value) foreach (Transform t in transform.Tree()) t.gameObject.activatedStamp = ++Runtime.stamp;
             Runtime.SyncTree(this);
         }
-        public bool CompareTag(string t) => tag == t;
 
         internal void Attach(Component c)
         {
@@ -107,14 +104,6 @@ namespace UnityEngine
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
         public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            bool any = false;
-            foreach (Transform t in transform.Tree())
-                if (t.gameObject.activeInHierarchy) any |= Runtime.Send(t.gameObject, methodName, parameter);
-            if (!any && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-        }
 
         public static GameObject Find(string name)
         {

@@ -13,7 +13,6 @@ namespace UnityEngine
         public static string PlayerPrefsFile, LastOpenedUrl;
         public static bool QuitRequested { get; internal set; }
         public static readonly List<string> Log = new List<string>();
-        public static event Action<string> OnLog;
         public static event Action OnReset;
         internal static readonly Dictionary<string, Object> resources = new Dictionary<string, Object>();
         static string resourcesFolder;
@@ -37,7 +36,6 @@ namespace UnityEngine
         public static void LoadScene(string name) => Runtime.RunLoad(name, false);
 
         public static void Step() => Runtime.Frame(FrameTime);
-        public static void Step(float realSeconds) => Runtime.Frame(realSeconds);
         public static void Run(float seconds)
         {
             float end = Time.realtimeSinceStartup + seconds - FrameTime * 0.001f;
@@ -107,7 +105,6 @@ namespace UnityEngine
             Console.Out.WriteLine(line);
             Log.Add(line);
             if (Log.Count > 20000) Log.RemoveRange(0, 5000);
-            OnLog?.Invoke(line);
         }
     }
 }

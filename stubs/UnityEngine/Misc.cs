@@ -6,7 +6,7 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60f, depth, orthographicSize = 5f;
+        public float fieldOfView = 60f, depth;
         public int cullingMask = -1;
 
         public static Camera main
@@ -29,7 +29,7 @@ namespace UnityEngine
         public bool IsName(string n) => n == name || n == "Base Layer." + name;
     }
 
-    // Keeps the parameters and triggers set; the current state is what Play or the host last set.
+    // Keeps the parameters and triggers set; the current state is what the host last set.
     public class Animator : Behaviour
     {
         public string state = "Idle";
@@ -44,14 +44,12 @@ namespace UnityEngine
         public void SetFloat(string name, float value) => parameters[name] = value;
         public void SetBool(string name, bool value) => parameters[name] = value;
         public void SetTrigger(string name) => parameters[name] = "trigger";
-        public void Play(string stateName) => state = stateName;
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { name = state };
     }
 
     public class Animation : Behaviour
     {
         public string playing;
-        public bool isPlaying => playing != null;
         public bool Play(string animation) { playing = animation; return true; }
         public void Stop() => playing = null;
     }
@@ -63,26 +61,19 @@ namespace UnityEngine
         public void Stop() => isPlaying = false;
     }
 
-    public class AudioClip : Object
-    {
-        public float length;
-    }
+    public class AudioClip : Object { }
 
     // Plays from Play until Stop: there is no clip length to run out.
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1f, pitch = 1f;
-        public bool loop, mute;
         public bool isPlaying { get; private set; }
         public void Play() => isPlaying = true;
         public void Stop() => isPlaying = false;
-        public void PlayOneShot(AudioClip c) { }
     }
 
     public class Material : Object
     {
-        public Color color = Color.white;
         public readonly Dictionary<string, object> properties = new Dictionary<string, object>();
         public void SetTexture(string propertyName, Texture texture) => properties[propertyName] = texture;
         public void SetFloat(string propertyName, float value) => properties[propertyName] = value;
@@ -91,7 +82,6 @@ namespace UnityEngine
     public class Renderer : Component
     {
         Material mat;
-        public bool enabled = true;
         public Material sharedMaterial { get => mat; set => mat = value; }
         public Material material { get => mat ?? (mat = new Material()); set => mat = value; }
     }
@@ -110,10 +100,7 @@ namespace UnityEngine
     {
         public string text;
     }
-    public class GUITexture : Behaviour
-    {
-        public Texture texture;
-    }
+    public class GUITexture : Behaviour { }
 
     public static class Gizmos
     {
@@ -127,7 +114,6 @@ namespace UnityEngine
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute

@@ -25,12 +25,6 @@ namespace UnityEngine
         }
     }
 
-    public class Rigidbody : Component
-    {
-        public bool isKinematic;
-        public Vector3 velocity;
-    }
-
     public struct Ray
     {
         public Vector3 origin, direction;
@@ -41,7 +35,6 @@ namespace UnityEngine
     {
         public Collider collider { get; internal set; }
         public float distance { get; internal set; }
-        public Vector3 point { get; internal set; }
     }
 
     public static class LayerMask
@@ -57,7 +50,7 @@ namespace UnityEngine
         static bool Active(Collider c) => !c.destroyed && c.enabled && c.gameObject.IsLive;
         internal static void Reset() => touching.Clear();
 
-        // Pairs of live colliders that began to overlap this frame get OnTriggerEnter on both objects, those that parted OnTriggerExit.
+        // Pairs of live colliders that began to overlap this frame get OnTriggerEnter on both objects.
         internal static void StepTriggers()
         {
             var boxes = new List<(Collider c, Vector3 min, Vector3 max)>();
@@ -75,18 +68,10 @@ namespace UnityEngine
                     now.Add(key);
                     if (!touching.Contains(key)) entered.Add(key);
                 }
-            var exited = new List<(Collider, Collider)>();
-            foreach (var k in touching)
-                if (!now.Contains(k) && Active(k.Item1) && Active(k.Item2)) exited.Add(k);
             touching = now;
             foreach (var (x, y) in entered)
                 for (int side = 0; side < 2; side++)
                     if (Active(x) && Active(y)) Runtime.Send((side == 0 ? x : y).gameObject, "OnTriggerEnter", side == 0 ? y : x);
-            foreach (var (x, y) in exited)
-            {
-                Runtime.Send(x.gameObject, "OnTriggerExit", y);
-                Runtime.Send(y.gameObject, "OnTriggerExit", x);
-            }
         }
 
         // Slab test against the boxes of live colliders on the mask's layers; the nearest hit wins.
@@ -112,7 +97,7 @@ namespace UnityEngine
                 }
                 if (t0 > t1 || t0 >= best) continue;
                 best = t0;
-                hitInfo = new RaycastHit { collider = c, distance = t0, point = ray.origin + ray.direction * t0 };
+                hitInfo = new RaycastHit { collider = c, distance = t0 };
             }
             return hitInfo.collider != null;
         }

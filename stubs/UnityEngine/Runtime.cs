@@ -26,12 +26,11 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress => isDone ? 1f : 0.9f;
     }
 
     static class Runtime
     {
-        sealed class Inv { public MonoBehaviour owner; public string name; public float due, repeat; public int frame; public bool dead; }
+        sealed class Inv { public MonoBehaviour owner; public string name; public float due; public int frame; public bool dead; }
         sealed class Load { public string name; public bool additive; public AsyncOperation op; public int frame; }
 
         internal static readonly List<GameObject> objects = new List<GameObject>();
@@ -114,7 +113,7 @@ namespace UnityEngine
             if (deferDepth > 0) { pendingAwake.Add(b); return; }
             if (b.destroyed) return;
             bool act = b.go.activeInHierarchy && !b.go.IsPrefab;
-            if (!act) StopRoutines(b, null, null);
+            if (!act) StopRoutines(b, null);
             if (act && !b.awoken)
             {
                 b.awoken = true;
@@ -191,18 +190,16 @@ namespace UnityEngine
             return c.wait is AsyncOperation op ? op.isDone : !(c.wait is WWW w) || w.isDone || w.WaitFrame();
         }
 
-        internal static void StopRoutines(MonoBehaviour owner, string method, IEnumerator it)
+        internal static void StopRoutines(MonoBehaviour owner, string method)
         {
             foreach (Coroutine c in routines)
-                if (c.owner == (object)owner && (method == null || c.method == method) && (it == null || c.it == it)) c.done = true;
+                if (c.owner == (object)owner && (method == null || c.method == method)) c.done = true;
         }
 
-        internal static void AddInvoke(MonoBehaviour owner, string name, float time, float repeat) =>
-            invokes.Add(new Inv { owner = owner, name = name, due = Time.time + time, repeat = repeat, frame = Time.frameCount });
+        internal static void AddInvoke(MonoBehaviour owner, string name, float time) =>
+            invokes.Add(new Inv { owner = owner, name = name, due = Time.time + time, frame = Time.frameCount });
         internal static void CancelInvokes(MonoBehaviour owner, string name) =>
             invokes.ForEach(i => i.dead |= i.owner == (object)owner && (name == null || i.name == name));
-        internal static bool IsInvoking(MonoBehaviour owner, string name) =>
-            invokes.Exists(i => !i.dead && i.owner == (object)owner && (name == null || i.name == name));
 
         internal static void DestroyNow(Object o)
         {
@@ -243,7 +240,7 @@ namespace UnityEngine
             if (c is MonoBehaviour b)
             {
                 b.live = false;
-                StopRoutines(b, null, null);
+                StopRoutines(b, null);
             }
         }
 
@@ -306,8 +303,7 @@ namespace UnityEngine
             {
                 i.dead |= i.owner.destroyed;
                 if (i.dead || Time.time < i.due || Time.frameCount <= i.frame) continue;
-                if (i.repeat >= 0f) { i.due += Math.Max(i.repeat, 0.0001f); i.frame = Time.frameCount; }
-                else i.dead = true;
+                i.dead = true;
                 MethodInfo m = FindMethod(i.owner.GetType(), i.name);
                 if (m == null) Debug.LogError("Trying to Invoke method: " + i.owner.GetType().Name + "." + i.name + " couldn't be called.");
                 Call(i.owner, m);

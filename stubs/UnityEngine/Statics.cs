@@ -36,8 +36,8 @@ namespace UnityEngine
         }
     }
 
-    public enum KeyCode { None = 0, Escape = 27, Space = 32, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276 }
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum KeyCode { None = 0, Escape = 27, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276 }
+    public enum TouchPhase { Began, Moved, Ended }
     public struct Touch
     {
         public Vector2 position { get; set; }
@@ -50,18 +50,16 @@ namespace UnityEngine
         internal sealed class State
         {
             public readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
-            public bool down, up;
+            public bool down;
             public readonly List<Touch> touches = new List<Touch>();
             public void Touch(Vector2 p, TouchPhase phase)
             {
                 down |= phase == TouchPhase.Began;
-                up |= phase == TouchPhase.Ended;
                 touches.Add(new Touch { position = p, phase = phase });
             }
         }
         static readonly List<State> queue = new List<State>();
         static State cur = new State();
-        static bool held;
 
         internal static State Queued(int i)
         {
@@ -72,27 +70,18 @@ namespace UnityEngine
         {
             cur = queue.Count > 0 ? queue[0] : new State();
             if (queue.Count > 0) queue.RemoveAt(0);
-            if (cur.touches.Count > 0) mousePosition = cur.touches[cur.touches.Count - 1].position;
-            held = (held || cur.down) && !cur.up;
         }
         internal static void EndFrame() => cur = new State();
         internal static void Reset()
         {
             queue.Clear();
             cur = new State();
-            mousePosition = Vector3.zero;
-            held = false;
         }
 
         public static bool GetKeyDown(KeyCode key) => cur.keys.Contains(key);
-        public static bool GetKey(KeyCode key) => cur.keys.Contains(key);
         public static bool GetMouseButtonDown(int button) => button == 0 && cur.down;
-        public static bool GetMouseButtonUp(int button) => button == 0 && cur.up;
-        public static bool GetMouseButton(int button) => button == 0 && (held || cur.down);
-        public static Vector3 mousePosition { get; private set; }
         public static int touchCount => cur.touches.Count;
         public static Touch GetTouch(int index) => cur.touches[index];
-        public static Touch[] touches => cur.touches.ToArray();
     }
 
     public static class SleepTimeout
@@ -112,8 +101,7 @@ namespace UnityEngine
         public static string operatingSystem => "Android OS 4.4.2 / API-19";
     }
 
-    public enum SystemLanguage { Chinese, English, French, German, Italian, Japanese, Korean, Portuguese, Russian, Spanish, Ukrainian, Unknown }
-    public enum RuntimePlatform { IPhonePlayer = 8, Android = 11 }
+    public enum SystemLanguage { English, Russian }
 
     public static class Application
     {
@@ -122,7 +110,6 @@ namespace UnityEngine
         public static bool isLoadingLevel => Runtime.isLoading;
         public static int targetFrameRate { get; set; } = -1;
         public static SystemLanguage systemLanguage => EngineHost.SystemLanguage;
-        public static RuntimePlatform platform => RuntimePlatform.Android;
 
         public static void LoadLevel(string name) => Runtime.RequestLoad(name, false, false);
         public static AsyncOperation LoadLevelAsync(string levelName) => Runtime.RequestLoad(levelName, false, true);
@@ -147,14 +134,10 @@ namespace UnityEngine
         static readonly Dictionary<string, object> prefs = new Dictionary<string, object>();
 
         public static void SetInt(string key, int value) => prefs[key] = value;
-        public static void SetFloat(string key, float value) => prefs[key] = value;
         public static void SetString(string key, string value) => prefs[key] = value ?? "";
         public static int GetInt(string key, int defaultValue = 0) => prefs.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => prefs.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => prefs.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
         public static bool HasKey(string key) => prefs.ContainsKey(key);
-        public static void DeleteKey(string key) => prefs.Remove(key);
-        public static void DeleteAll() => prefs.Clear();
 
         public static void Save()
         {
@@ -182,7 +165,6 @@ namespace UnityEngine
     public static class Resources
     {
         public static Object Load(string path) => Load(path, typeof(Object));
-        public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
         public static Object Load(string path, Type systemTypeInstance)
         {
             if (EngineHost.resources.TryGetValue(path, out Object o) && systemTypeInstance.IsInstanceOfType(o)) return o;
@@ -219,7 +201,6 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            this.url = url;
             task = Task.Run(async () =>
             {
                 try
@@ -234,12 +215,10 @@ namespace UnityEngine
             });
         }
 
-        public string url { get; }
         public bool isDone => task.IsCompleted;
         // Frames take no real time here, so a frame waiting on the answer gives it up to a frame's time.
         internal bool WaitFrame() => task.Wait(TimeSpan.FromSeconds(EngineHost.FrameTime));
         public string error => isDone ? err : null;
         public string text => isDone && data != null ? Encoding.UTF8.GetString(data) : "";
-        public Texture2D texture => new Texture2D(2, 2);
     }
 }

@@ -11,14 +11,12 @@ namespace Vectrosity
     public class VectorLine
     {
         public Vector3[] points3;
-        public Color color;
         public float textureScale { get; set; }
         public GameObject vectorObject { get; private set; }
 
         public VectorLine(string name, Vector3[] points, Color color, Material material, float width, LineType lineType)
         {
             points3 = points;
-            this.color = color;
             vectorObject = new GameObject(name);
         }
 
@@ -30,7 +28,9 @@ namespace Vectrosity
         {
         }
 
-        public void SetColor(Color color) => this.color = color;
+        public void SetColor(Color color)
+        {
+        }
 
         public void MakeSpline(Vector3[] splinePoints, int segments, bool loop)
         {
