@@ -16,6 +16,13 @@ public static class PlaySetup
         }
         // PLAY_STORE_OFFLINE=1: the app store does not answer.
         BillingStandIn.Offline = System.Environment.GetEnvironmentVariable("PLAY_STORE_OFFLINE") == "1";
+        // PLAY_LANGUAGE and PLAY_SCREEN_WIDTH: the system language and the screen width the game sees.
+        SystemLanguage language;
+        if (System.Enum.TryParse(System.Environment.GetEnvironmentVariable("PLAY_LANGUAGE"), out language))
+            EngineHost.SystemLanguage = language;
+        int width;
+        if (int.TryParse(System.Environment.GetEnvironmentVariable("PLAY_SCREEN_WIDTH"), out width))
+            EngineHost.ScreenWidth = width;
         EngineHost.RegisterScene("Splash", SplashScene.Build);
         EngineHost.RegisterScene("TitleScene", TitleScene.Build);
         EngineHost.RegisterScene("GamePlay", GamePlayScene.Build);
