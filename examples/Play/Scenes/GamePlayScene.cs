@@ -66,13 +66,6 @@ public static class GamePlayScene
         return go;
     }
 
-    static UILabel Text(string name, GameObject parent, string key)
-    {
-        UILabel label = Label(name, parent, key);
-        label.gameObject.AddComponent<UILocalize>().key = key;
-        return label;
-    }
-
     static UIButton Caption(UIButton button, string key)
     {
         Text(button.name + "Caption", button.gameObject, key);
