@@ -202,6 +202,8 @@ public class Boosters : MonoBehaviour
             selected.value = false;
             internalUpdate = false;
             LoadBoosters();
+            // The toggle now shows off, so the start must not apply it either.
+            activeBoosters[(int)booster] = false;
             UpdatePrice();
         }
     }

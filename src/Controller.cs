@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// The player (tag "Player", a BoxCollider standing on y 0). Lanes: pattern column i (0..4) stands at
+// The player (tag "Player", a BoxCollider standing on y 0, or on a transition's ramp). Lanes: pattern column i (0..4) stands at
 // x = (i - 2) * FloorGenerator.columnWidth (LaneWidth without a FloorGenerator); the three lanes Left,
 // Middle, Right are columns 1 to 3. Runs along +z while GameAttribute.isPlaying and not pause.
 public class Controller : MonoBehaviour
@@ -86,13 +86,16 @@ public class Controller : MonoBehaviour
         p.z += (Sprinting ? sprintSpeed : speed) * dt;
         float laneX = ((int)positionStand - 1) * (FloorGenerator.Instance != null ? FloorGenerator.Instance.columnWidth : LaneWidth);
         p.x = Mathf.Abs(laneX - p.x) <= laneChangeSpeed * dt ? laneX : p.x + Mathf.Sign(laneX - p.x) * laneChangeSpeed * dt;
-        if (!grounded)
+        float ground = groundY + (FloorGenerator.Instance != null ? FloorGenerator.Instance.GroundHeight(p.z) : 0f);
+        if (grounded)
+            p.y = ground;
+        else
         {
             verticalSpeed -= gravity * dt;
             p.y += verticalSpeed * dt;
-            if (p.y <= groundY)
+            if (p.y <= ground)
             {
-                p.y = groundY;
+                p.y = ground;
                 grounded = true;
                 Anim(a => a.SetGrounded(true));
             }

@@ -34,7 +34,7 @@ public class FloorGenerator : MonoBehaviour
         public string id;
         public Transform floor;
         public ColliderSpawnCheck check;
-        public bool passed;
+        public bool passed, transition;
         public List<Transform> items = new List<Transform>();
     }
 
@@ -43,6 +43,8 @@ public class FloorGenerator : MonoBehaviour
     readonly List<TutorialPattern> tutorials = new List<TutorialPattern>();
     readonly List<TransitionPattern> transitions = new List<TransitionPattern>();
     List<ItemPattern> matchingCommon, matchingMission;
+    // a transition's bare ramp, the ground the player runs on there
+    readonly LineItem[] ramp = new TransitionPattern().Lines;
     readonly List<Tile> tiles = new List<Tile>();
     // tile lengths: the start tile, patterns and transitions, the level end
     readonly List<float> plan = new List<float>();
@@ -290,7 +292,7 @@ public class FloorGenerator : MonoBehaviour
         if (nextSegment >= plan.Count)
             return;
         bool transition = plan[nextSegment] == TransitionLength;
-        Tile tile = new Tile { start = nextZ, end = nextZ + plan[nextSegment++] };
+        Tile tile = new Tile { start = nextZ, end = nextZ + plan[nextSegment++], transition = transition };
         if (nextSegment == plan.Count)
             tile.floor = PoolManagerHelper.Spawn(settingItem.levelEndPrefab.transform, new Vector3(0f, 0f, nextZ), true);
         else
@@ -409,6 +411,17 @@ public class FloorGenerator : MonoBehaviour
         foreach (Tile tile in tiles)
             Despawn(tile, float.MaxValue);
         tiles.Clear();
+    }
+
+    // the ground's height at z: on a transition tile the ramp's, between its rows; elsewhere 0
+    public float GroundHeight(float z)
+    {
+        Tile tile = tiles.Find(x => x.transition && x.start <= z && z < x.end);
+        if (tile == null)
+            return 0f;
+        float row = (z - tile.start) / RowLength;
+        int r = Mathf.Min((int)row, ramp.Length - 1);
+        return Mathf.Lerp(ramp[r][0].Height, r + 1 < ramp.Length ? ramp[r + 1][0].Height : 0f, row - r);
     }
 
     public string GetPatternIdAtPosition(float z)

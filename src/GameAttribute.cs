@@ -37,6 +37,8 @@ public class GameAttribute : MonoBehaviour
         superStartBooster = false;
         MysteryBoxUI = false;
         RateAppUI = false;
+        // A pause window may have stopped time; a fresh run starts at normal speed.
+        Time.timeScale = 1f;
     }
 
     public bool IsApplicationPause()

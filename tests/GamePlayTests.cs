@@ -134,6 +134,17 @@ public class GamePlayTests
         Assert.True(Boosters.IsActiveBooster(Boosters.Booster.SUPER_START));
         Assert.False(Boosters.IsActiveBooster(Boosters.Booster.START));
         Assert.False(GameObject.Find("Booster_START").GetComponent<UIToggle>().value);
+
+        // back from the shop the toggles show off, and the start applies what they show
+        Click("StartShopButton");
+        Click("StoreBack");
+        Assert.False(GameObject.Find("Booster_SUPER_START").GetComponent<UIToggle>().value);
+        Assert.Equal("1", Text("BoosterCount_SUPER_START"));
+        Click("PlayButton");
+        EngineHost.Run(4f);
+        Assert.True(Playing);
+        Assert.False(GameAttribute.gameAttribute.superStartBooster);
+        Assert.Equal(1, Boosters.BoosterCount(Boosters.Booster.SUPER_START));
     }
 
     [Fact]
@@ -218,8 +229,10 @@ public class GamePlayTests
         Assert.False(Shown("PauseMenu"));
         Assert.Equal(1f, Time.timeScale);
         GameAttribute.gameAttribute.coin = 5;
+        Assert.True(EngineHost.Click("PauseMenuButton"));
         Assert.True(EngineHost.Click("ExitBtn"));
         Assert.Equal(0f, GameAttribute.gameAttribute.coin);
+        Assert.Equal(1f, Time.timeScale);
         EngineHost.Run(1f);
         Assert.Equal("TitleScene", Application.loadedLevelName);
     }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using static TestScenes;
@@ -10,7 +11,7 @@ public class RunTests
     static Controller Player { get { return Controller.instace; } }
 
     // the map and boosters hints seen, the countdown over; an empty road, items put by the test
-    static void StartRun(Action savedData = null, int index = 2, string booster = null)
+    static void StartRun(Action savedData = null, int index = 2, string booster = null, bool emptyRoad = true)
     {
         Play(index, () =>
         {
@@ -24,13 +25,14 @@ public class RunTests
             Click(booster, 0f);
         EngineHost.Run(4.4f);
         Assert.True(Ga.isPlaying);
-        FloorGenerator.Instance.DestoryLevelEnd();
+        if (emptyRoad)
+            FloorGenerator.Instance.DestoryLevelEnd();
     }
 
-    static Item Put(Item.TypeItem type, float ahead, int lane = 1)
+    static Item Put(Item.TypeItem type, float ahead, int lane = 1, float height = 0f)
     {
         GameObject prefab = FloorGenerator.Instance.settingManager.items[0].itemsPrefabs.Find(g => g.GetComponent<Item>() != null && g.GetComponent<Item>().typeItem == type);
-        Vector3 pos = new Vector3((lane - 1) * FloorGenerator.Instance.columnWidth, 0f, Player.transform.position.z + ahead);
+        Vector3 pos = new Vector3((lane - 1) * FloorGenerator.Instance.columnWidth, height, Player.transform.position.z + ahead);
         return PoolManagerHelper.Spawn(prefab.transform, pos, true).GetComponent<Item>();
     }
 
@@ -64,6 +66,18 @@ public class RunTests
         Assert.Equal(0, Ga.life);
     }
 
+    static void RunTo(float z)
+    {
+        while (Player.transform.position.z < z)
+            EngineHost.Step();
+    }
+
+    // the coins standing on Mission 3's transition, z 100 to 130
+    static int RampCoins()
+    {
+        return EngineHost.SceneObjects.Count(g => g.activeInHierarchy && g.GetComponent<Item>() != null && g.GetComponent<Item>().typeItem == Item.TypeItem.Coin && g.transform.position.z >= 100f && g.transform.position.z < 130f);
+    }
+
     static void RunToEnd()
     {
         for (int i = 0; i < 60 && Ga.isPlaying; i++)
@@ -80,6 +94,13 @@ public class RunTests
         EngineHost.Run(0.5f);
         Assert.Equal(6f, Player.transform.position.z - z, 1);
         Assert.Equal(1f, Ga.coin);
+        // a coin over the player's reach is met only in a jump
+        Put(Item.TypeItem.Coin, 3f, 1, 2.5f);
+        EngineHost.Run(0.5f);
+        Assert.Equal(1f, Ga.coin);
+        Put(Item.TypeItem.Coin, 4.2f, 1, 2.5f);
+        Key(KeyCode.UpArrow);
+        Assert.Equal(2f, Ga.coin);
         Key(KeyCode.LeftArrow);
         Assert.Equal(Controller.Position.Left, Player.positionStand);
         Assert.Equal(-FloorGenerator.Instance.columnWidth, Player.transform.position.x);
@@ -105,7 +126,7 @@ public class RunTests
         Ga.globalMultiplyValue = 10f;
         Put(Item.TypeItem.Coin, 3f);
         EngineHost.Run(0.5f);
-        Assert.Equal(21f, Ga.coin);
+        Assert.Equal(22f, Ga.coin);
         Assert.Equal(Player.transform.position.z - GameController.instace.posStart.z, Ga.distance);
         Assert.Equal(Ga.distance / MissionManager.Instance.Current.MissionLength, Player.progressInPercent, 3);
 
@@ -119,6 +140,21 @@ public class RunTests
         Assert.Empty(Player.activeBonusTime);
         Assert.False(Shown("BonusBar0"));
         Crash();
+
+        // on the Mountains the ground between chunks is the transition's ramp: the player runs up, over and
+        // down it and meets its coins where they stand; a jump from its foot lands on it
+        StartRun(() => PlayerPrefsSecured.SetInt("Milk", 5), 2, "Booster_SUPER_START", false);
+        RunTo(95f);
+        Assert.Equal(19, RampCoins());
+        RunTo(112f);
+        Assert.Equal(2.5f, Player.transform.position.y);
+        RunTo(132f);
+        Assert.Equal(0, RampCoins());
+        Assert.Equal(0f, Player.transform.position.y);
+        StartRun(() => PlayerPrefsSecured.SetInt("Milk", 5), 2, "Booster_SUPER_START", false);
+        RunTo(100f);
+        Key(KeyCode.UpArrow, 0.6f);
+        Assert.Equal(2.5f, Player.transform.position.y);
     }
 
     [Fact]

@@ -62,7 +62,7 @@ public class TitleTests
         Assert.Equal("Настройки", Text("SettingsTitle"));
         Click("SettingsBack");
         Assert.Equal("Улучшения", Find("UpgradesBtn").GetComponentInChildren<UILabel>().text);
-        Assert.Equal(2f, Find("Logo").GetComponent<UISprite>().aspectRatio);
+        Assert.Equal(3f, Find("Logo").GetComponent<UISprite>().aspectRatio);
         Click("Mission2");
         Assert.Equal("Открыть за 5", Text("AccessPrice"));
         Click("PurchaseAccessBack");
@@ -70,6 +70,8 @@ public class TitleTests
         Click("LanguageBtn");
         Click("EnglishBtn");
         Assert.Equal("Settings", Text("SettingsTitle"));
+        Click("SettingsBack");
+        Assert.Equal(2f, Find("Logo").GetComponent<UISprite>().aspectRatio);
     }
 
     [Fact]

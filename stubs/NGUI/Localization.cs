@@ -1,4 +1,4 @@
-// Stand-in for the NGUI interface library: the localization table (KEY,Language1,Language2... CSV) and UILocalize.
+// Replacement for the NGUI interface library: the localization table (KEY,Language1,Language2... CSV) and UILocalize.
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
@@ -126,5 +126,7 @@ public class UILocalize : MonoBehaviour
     {
         UILabel label = GetComponent<UILabel>();
         if (label != null && !string.IsNullOrEmpty(key)) label.text = Localization.Get(key);
+        UISprite sprite = GetComponent<UISprite>();
+        if (sprite != null && !string.IsNullOrEmpty(key)) sprite.spriteName = Localization.Get(key);
     }
 }

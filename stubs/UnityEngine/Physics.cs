@@ -50,7 +50,8 @@ namespace UnityEngine
         static bool Active(Collider c) => !c.destroyed && c.enabled && c.gameObject.IsLive;
         internal static void Reset() => touching.Clear();
 
-        // Pairs of live colliders that began to overlap this frame get OnTriggerEnter on both objects.
+        // Pairs of live colliders that began to overlap this frame get OnTriggerEnter on both objects; boxes that
+        // only touch do not overlap.
         internal static void StepTriggers()
         {
             var boxes = new List<(Collider c, Vector3 min, Vector3 max)>();
@@ -60,10 +61,10 @@ namespace UnityEngine
             var now = new HashSet<(Collider, Collider)>();
             var entered = new List<(Collider, Collider)>();
             for (int i = 0; i < boxes.Count; i++)
-                for (int j = i + 1; j < boxes.Count && boxes[j].min.z <= boxes[i].max.z; j++)
+                for (int j = i + 1; j < boxes.Count && boxes[j].min.z < boxes[i].max.z; j++)
                 {
                     var (a, b) = (boxes[i], boxes[j]);
-                    if (a.c.gameObject == b.c.gameObject || a.min.x > b.max.x || b.min.x > a.max.x || a.min.y > b.max.y || b.min.y > a.max.y) continue;
+                    if (a.c.gameObject == b.c.gameObject || a.min.x >= b.max.x || b.min.x >= a.max.x || a.min.y >= b.max.y || b.min.y >= a.max.y) continue;
                     var key = a.c.id < b.c.id ? (a.c, b.c) : (b.c, a.c);
                     now.Add(key);
                     if (!touching.Contains(key)) entered.Add(key);

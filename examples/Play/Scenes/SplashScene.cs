@@ -21,9 +21,9 @@ public static class SplashScene
     {
         CommonAtlas = Atlas("CommonAtlas");
         TextAtlas = Atlas("TextAtlas");
-        RegisterAtlases("Common", 0);
-        RegisterAtlases("Text_EN", 256);
-        RegisterAtlases("Text_RU", 384);
+        RegisterAtlases("Common", false);
+        RegisterAtlases("Text_EN", true);
+        RegisterAtlases("Text_RU", true);
 
         GameObject managers = Go("Managers");
         managers.AddComponent<SoundManager>();
@@ -66,16 +66,18 @@ public static class SplashScene
         controller.OtherItems = new List<SplashPreloadItem> { Preload(settingItems[0].itemsPrefabs[0].GetComponent<Item>().effect, 5) };
     }
 
-    static void RegisterAtlases(string name, int logoWidth)
+    static void RegisterAtlases(string name, bool text)
     {
         foreach (string suffix in new[] { "_SD", "_HD" })
         {
-            UIAtlas atlas = Atlas(name + suffix, logoWidth > 0 ? new string[0] : CommonSprites);
-            if (logoWidth > 0)
+            UIAtlas atlas = Atlas(name + suffix, text ? new string[0] : CommonSprites);
+            if (text)
             {
-                // The title logo is wider in Russian; HD sprites are twice the SD size.
+                // Both title logos, so a language switch can swap them; the Russian one is wider.
+                // HD sprites are twice the SD size.
                 int scale = suffix == "_HD" ? 2 : 1;
-                atlas.AddSprite("logo", logoWidth * scale, 128 * scale);
+                atlas.AddSprite("logo_en", 256 * scale, 128 * scale);
+                atlas.AddSprite("logo_ru", 384 * scale, 128 * scale);
             }
             EngineHost.RegisterResource("UI_Atlases/" + name + suffix, atlas.gameObject);
         }

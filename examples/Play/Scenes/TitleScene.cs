@@ -26,7 +26,9 @@ public static class TitleScene
         panels.backCamera.depth = panels.backCameraDepth;
 
         GameObject controls = panels.controls = Go("Controls", root);
-        Sprite("Logo", controls, "logo", SplashScene.TextAtlas).gameObject.AddComponent<LocalizeAspect>();
+        GameObject logo = Sprite("Logo", controls, null, SplashScene.TextAtlas).gameObject;
+        logo.AddComponent<UILocalize>().key = "logo";
+        logo.AddComponent<LocalizeAspect>();
         Caption(Button("SettingsBtn", controls, panels.ShowSettings), "settings");
         Caption(Button("UpgradesBtn", controls, panels.ShowUpgrades), "upgrades");
         Caption(Button("BoostsBtn", controls, panels.ShowBoosts), "boosts");
