@@ -32,13 +32,11 @@ public class FacebookCatManager : MonoBehaviour
 
         FacebookAndroid.init();
         FacebookManager.sessionOpenedEvent += SessionOpened;
-        FacebookManager.loginFailedEvent += LoginFailed;
     }
 
     void OnDestroy()
     {
         FacebookManager.sessionOpenedEvent -= SessionOpened;
-        FacebookManager.loginFailedEvent -= LoginFailed;
     }
 
     // the facebook buttons of LevelEnd, PausedManager and SettingsPopup
@@ -77,11 +75,6 @@ public class FacebookCatManager : MonoBehaviour
         // logged in at the level end: hide the button and list the friends
         if (LevelEnd.instance != null && LevelEnd.instance.gameObject.activeInHierarchy)
             LevelEnd.instance.ListTopPlayers();
-    }
-
-    void LoginFailed(string error)
-    {
-        Debug.Log("Facebook login failed: " + error);
     }
 
     static void RaiseProgress()

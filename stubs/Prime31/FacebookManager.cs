@@ -5,11 +5,10 @@ using UnityEngine;
 public class FacebookManager : MonoBehaviour
 {
     public static event Action sessionOpenedEvent;
-    public static event Action<string> loginFailedEvent;
 
     static FacebookManager()
     {
-        EngineHost.OnReset += () => { sessionOpenedEvent = null; loginFailedEvent = null; };
+        EngineHost.OnReset += () => { sessionOpenedEvent = null; };
     }
 
     internal static void RaiseSessionOpened()
