@@ -1,4 +1,4 @@
-// Stand-in for the JSONObject library: a JSON tree parsed by System.Text.Json.
+// Replacement for the JSONObject library: a JSON tree parsed by System.Text.Json.
 using System.Collections.Generic;
 using System.IO;
 using System.Text;

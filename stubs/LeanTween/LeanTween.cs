@@ -1,4 +1,4 @@
-// Stand-in for LeanTween tween library: value tweens advanced every frame by a hidden engine object.
+// Replacement for LeanTween tween library: value tweens advanced every frame by a hidden engine object.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Stand-in for the NGUI interface library: buttons, toggles, progress bars, scroll views and tables.
+// Replacement for the NGUI interface library: buttons, toggles, progress bars, scroll views and tables.
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,4 +1,4 @@
-// Stand-in for the NGUI interface library: event delegates, the tweener base and the alpha tween.
+// Replacement for the NGUI interface library: event delegates, the tweener base and the alpha tween.
 using System.Collections.Generic;
 using UnityEngine;
 

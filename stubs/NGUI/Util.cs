@@ -1,4 +1,4 @@
-// Stand-in for the NGUI interface library: NGUITools helpers and NGUIText settings.
+// Replacement for the NGUI interface library: NGUITools helpers and NGUIText settings.
 using UnityEngine;
 
 public static class NGUITools

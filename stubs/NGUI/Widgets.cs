@@ -1,4 +1,4 @@
-// Stand-in for the NGUI interface library: rects with anchors, widgets, labels, sprites, atlases, textures, panels.
+// Replacement for the NGUI interface library: rects with anchors, widgets, labels, sprites, atlases, textures, panels.
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,4 +1,4 @@
-// Stand-in for PoolManager (PathologicalGames): named spawn pools that reuse despawned instances.
+// Replacement for PoolManager (PathologicalGames): named spawn pools that reuse despawned instances.
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
