@@ -1,11 +1,13 @@
 using System.Collections;
 using UnityEngine;
 
-// On every level item (tag "Item"). A pattern cell's Type is an int of TypeItem; the values are fixed
-// because the patterns file stores them: obstacles are jumped over (Obstacle, low), rolled under
-// (High_Obstacle, its collider starts above a rolling player), or passed on another lane
-// (Wall_Obstacle); ThinObstacle and ThickObstacle are one prefab with ThinThickObstacle (thin: jump
-// over, thick: another lane); RandomBonus is a slot that FloorGenerator fills through BonusGenerator.
+// On every level item (tag "Item"). A pattern cell's Type is an int of TypeItem that FloorGenerator
+// parses from the name in the patterns file; the order counts, as bonuses (ItemJump to MagicBox) and
+// obstacles (Moving_Obstacle to ThickObstacle) are taken as ranges. Obstacles are jumped over
+// (Obstacle, low), rolled under (High_Obstacle, its collider starts above a rolling player), or passed
+// on another lane (Wall_Obstacle); ThinObstacle and ThickObstacle are one prefab with ThinThickObstacle
+// (thin: jump over, thick: another lane); RandomBonus is a slot that FloorGenerator fills through
+// BonusGenerator.
 public class Item : MonoBehaviour
 {
     public enum TypeItem

@@ -1,8 +1,7 @@
-// For the scenes: the server address is the public field `serverUrl` (e.g. PlaySetup.ServerUrl, "http://127.0.0.1:PORT/").
-// The object is kept across scenes; FacebookCatManager finds FacebookServer on its own object or through its `server` field.
 using System.Collections;
 using UnityEngine;
 
+// The game's server client, kept across scenes: each query goes to serverUrl, its parsed answer or error to a handler.
 public class ServerManager : MonoBehaviour
 {
     public delegate void ResponseHandler(JSONObject data);
