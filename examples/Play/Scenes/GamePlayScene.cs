@@ -59,13 +59,6 @@ public static class GamePlayScene
         BuildWorld();
     }
 
-    static GameObject Popup(string name, GameObject parent)
-    {
-        GameObject go = Inactive(Go(name, parent));
-        go.AddComponent<UIPanel>();
-        return go;
-    }
-
     static UIButton Caption(UIButton button, string key)
     {
         Text(button.name + "Caption", button.gameObject, key);
@@ -120,8 +113,7 @@ public static class GamePlayScene
         Caption(Button("StartShopButton", start, panels.ShowShop), "shop");
 
         GameObject boosters = delay.boosters = Go("Boosters", start);
-        int[] prices = { 300, 3, 500, 5 };
-        for (int i = 0; i < prices.Length; i++)
+        for (int i = 0; i < BoostPrices.Length; i++)
         {
             Boosters.Booster kind = (Boosters.Booster)i;
             // START and SUPER_START exclude each other, so their toggles share a group
@@ -130,11 +122,11 @@ public static class GamePlayScene
             Boosters b = toggle.gameObject.AddComponent<Boosters>();
             Label("BoosterCount_" + kind, toggle.gameObject);
             b.booster = kind;
-            b.price = prices[i];
+            b.price = BoostPrices[i];
             b.milk = i % 2 == 1;
             b.buy = Sprite("BoosterBuy_" + kind, toggle.gameObject, "icn_plus", atlas);
             b.resource = Sprite("BoosterResource_" + kind, toggle.gameObject, null, atlas);
-            Sprite("BoosterIcon_" + kind, toggle.gameObject, new[] { "icn_rocket", "icn_shark", "icn_coin_x2", "icn_coin_x5" }[i], atlas);
+            Sprite("BoosterIcon_" + kind, toggle.gameObject, BoostIcons[i], atlas);
             EventDelegate.Add(toggle.onChange, b.BuyBoost);
         }
         delay.boostersTutorialText = Inactive(Text("BoostersTutorialText", start, "boosters_tutorial").gameObject);

@@ -124,23 +124,25 @@ public static class SceneKit
         return label;
     }
 
+    // Each booster's price (milk for the odd ones) and icon, in Boosters.Booster order.
+    public static readonly int[] BoostPrices = { 300, 3, 500, 5 };
+    public static readonly string[] BoostIcons = { "icn_rocket", "icn_shark", "icn_coin_x2", "icn_coin_x5" };
+
     // The boosters shop's items, one a booster; each scene captions the buy buttons its own way.
     public static void BoostItems(GameObject boosts, UIAtlas atlas, Func<UIButton, string, UIButton> caption)
     {
-        int[] prices = { 300, 3, 500, 5 };
-        string[] icons = { "icn_rocket", "icn_shark", "icn_coin_x2", "icn_coin_x5" };
-        for (int i = 0; i < prices.Length; i++)
+        for (int i = 0; i < BoostPrices.Length; i++)
         {
             Boosters.Booster booster = (Boosters.Booster)i;
             GameObject go = Go("Boost_" + booster, boosts);
             InitBuyBoostButton button = go.AddComponent<InitBuyBoostButton>();
             button.booster = booster;
-            button.price = prices[i];
+            button.price = BoostPrices[i];
             button.count = 3;
             button.milk = i % 2 == 1;
             button.labelPrice = Label("BoostPrice_" + booster, go);
             button.labelCount = Label("BoostCount_" + booster, go);
-            button.boosterIcon = Sprite("BoostIcon_" + booster, go, icons[i], atlas);
+            button.boosterIcon = Sprite("BoostIcon_" + booster, go, BoostIcons[i], atlas);
             button.resource = Sprite("BoostResource_" + booster, go, null, atlas);
             caption(Button("BuyBoost_" + booster, go, button.BuyBooster), "buy");
         }
