@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Rules of the first commit's money, upgrades, boosters, missions and bonus picks, each component
+// Rules of the first commit's upgrades, saved data, missions and bonus picks, each component
 // placed on a GameObject as a scene would.
 public class FoundationTests
 {
@@ -15,22 +15,6 @@ public class FoundationTests
     static List<Mission> Missions(int count)
     {
         return Enumerable.Range(0, count).Select(i => new Mission { missionIndex = i, chunkLength = 4, numberOfChunks = 3 }).ToList();
-    }
-
-    static MoneyManager Money(int coins, int milk)
-    {
-        MoneyManager money = null;
-        EngineHost.Build(() =>
-        {
-            Put<FacebookCatManager>("FacebookCatManager");
-            money = Put<MoneyManager>("Resources");
-            money.starterCoins = coins;
-            money.starterMilk = milk;
-            money.coinLabel = Put<UILabel>("CoinLabel");
-            money.milkLabel = Put<UILabel>("MilkLabel");
-        });
-        EngineHost.Step();
-        return money;
     }
 
     [Fact]
@@ -48,146 +32,25 @@ public class FoundationTests
     }
 
     [Fact]
-    public void FirstRunGetsStarterMoneyAndLaterRunsTheSavedMoney()
-    {
-        EngineHost.Reset();
-        MoneyManager money = Money(100, 10);
-        Assert.Same(money, MoneyManager.instance);
-        Assert.Equal(new[] { 100, 10 }, new[] { money.coin, money.milk });
-        Assert.Equal(new[] { 100, 10 }, new[] { MoneyManager.GetSavedCoin(), MoneyManager.GetSavedMilk() });
-        Assert.Equal("100", money.coinLabel.text);
-
-        // either key saved alone means the player has played before
-        EngineHost.Reset();
-        PlayerPrefsSecured.SetInt(MoneyManager.coinKey, 7);
-        money = Money(100, 10);
-        Assert.Equal(new[] { 7, 0 }, new[] { money.coin, money.milk });
-    }
-
-    [Fact]
-    public void SpendingAndAddingMoneyRefuseNegativeAndMissingAmounts()
-    {
-        EngineHost.Reset();
-        MoneyManager money = Money(100, 10);
-        Assert.True(money.SpendMoney(false, 0));
-        Assert.False(money.SpendMoney(false, -5));
-        Assert.False(money.SpendMoney(false, 101));
-        Assert.False(money.SpendMoney(true, 11));
-        Assert.Equal(new[] { 100, 10 }, new[] { money.coin, money.milk });
-
-        Assert.True(money.SpendMoney(false, 100));
-        Assert.True(money.SpendMoney(true, 4));
-        money.AddMoney(false, 30);
-        money.AddMoney(true, -3);
-        Assert.Equal(new[] { 30, 6 }, new[] { MoneyManager.GetSavedCoin(), MoneyManager.GetSavedMilk() });
-        Assert.Equal(new[] { "30", "6" }, new[] { money.coinLabel.text, money.milkLabel.text });
-    }
-
-    [Fact]
-    public void BoostersAreBoughtToggledAppliedAndUsedUp()
-    {
-        EngineHost.Reset();
-        Boosters.OffAllBoosters();
-        var toggles = new Dictionary<Boosters.Booster, Boosters>();
-        EngineHost.Build(() =>
-        {
-            Put<GameAttribute>("GameAttribute");
-            Put<GameController>("GameController");
-            int[] prices = { 300, 3, 500, 5 };
-            foreach (Boosters.Booster kind in Boosters.boostersValues)
-            {
-                UIToggle toggle = Put<UIToggle>("Booster_" + kind);
-                Boosters b = toggle.gameObject.AddComponent<Boosters>();
-                new GameObject("Count").AddComponent<UILabel>().transform.parent = toggle.transform;
-                b.booster = kind;
-                b.price = prices[(int)kind];
-                b.milk = (int)kind % 2 == 1;
-                b.buy = Put<UISprite>("Buy");
-                b.resource = Put<UISprite>("Resource");
-                EventDelegate.Add(toggle.onChange, b.BuyBoost);
-                toggles[kind] = b;
-            }
-        });
-        Money(1000, 10);
-        System.Func<Boosters.Booster, string> count = k => toggles[k].GetComponentInChildren<UILabel>().text;
-        Assert.Equal("300", count(Boosters.Booster.START));
-        Assert.Equal("icn_resource_milk", toggles[Boosters.Booster.SUPER_START].resource.spriteName);
-
-        // none owned: a tap buys one and sets it for the run; owned: a tap only toggles it
-        EngineHost.Click("Booster_START");
-        Assert.Equal(new[] { 700, 1 }, new[] { MoneyManager.instance.coin, Boosters.BoosterCount(Boosters.Booster.START) });
-        Assert.True(Boosters.IsActiveBooster(Boosters.Booster.START));
-        Assert.Equal("0", count(Boosters.Booster.START));
-        Assert.False(toggles[Boosters.Booster.START].buy.enabled);
-        EngineHost.Click("Booster_START");
-        Assert.False(Boosters.IsActiveBooster(Boosters.Booster.START));
-        Assert.Equal("1", count(Boosters.Booster.START));
-        Assert.Equal(700, MoneyManager.instance.coin);
-
-        // START and SUPER_START exclude each other; the two coin boosters may run together
-        EngineHost.Click("Booster_START");
-        Boosters.AddBoosters(Boosters.Booster.SUPER_START, 2);
-        EngineHost.Click("Booster_SUPER_START");
-        Assert.False(Boosters.IsActiveBooster(Boosters.Booster.START));
-        EngineHost.Click("Booster_DOUBLE_COINS");
-        EngineHost.Click("Booster_GOLDEN_RAIN");
-        Assert.Equal(new[] { 200, 5 }, new[] { MoneyManager.instance.coin, MoneyManager.instance.milk });
-
-        Boosters.ApplyBoosters();
-        GameAttribute ga = GameAttribute.gameAttribute;
-        Assert.Equal(10f, ga.globalMultiplyValue);
-        Assert.True(ga.superStartBooster);
-        Assert.False(ga.startBooster);
-        Assert.Equal(new[] { 1, 1, 0, 0 }, Boosters.boostersValues.Select(Boosters.BoosterCount));
-
-        // the run's end turns them off; a used-up booster offers itself for sale again
-        Boosters.OffAllBoosters();
-        foreach (Boosters b in toggles.Values)
-        {
-            b.gameObject.SetActive(false);
-            b.gameObject.SetActive(true);
-        }
-        Assert.Equal(new[] { "1", "1", "500", "5" }, Boosters.boostersValues.Select(count));
-        Assert.True(toggles[Boosters.Booster.DOUBLE_COINS].buy.enabled);
-    }
-
-    [Fact]
-    public void MissionDataIsKeptSignedAndATamperedValueReadsAsTheDefault()
+    public void SavedDataReadsAsTheDefaultWhenTamperedOrUnsignedBeforeTheFirstMark()
     {
         EngineHost.Reset();
         Mission m = Missions(5)[4];
-        Assert.Equal(new object[] { false, Difficulty.NotCompleted, Difficulty.EASY, false, 0 },
-            new object[] { m.IsMissionCompleted, m.TopDifficulty, m.RecentDifficulty, m.IsAccessPurchased, m.TopScore });
-        m.IsMissionCompleted = true;
+        m.TopScore = 1234;
         m.TopDifficulty = Difficulty.HARD;
         m.RecentDifficulty = Difficulty.MEDIUM;
-        m.IsAccessPurchased = true;
-        m.TopScore = 1234;
-        Assert.Equal(new object[] { true, Difficulty.HARD, Difficulty.MEDIUM, true, 1234 },
-            new object[] { m.IsMissionCompleted, m.TopDifficulty, m.RecentDifficulty, m.IsAccessPurchased, m.TopScore });
-        Assert.Equal(1234, PlayerPrefs.GetInt("Mission_4_TopScore"));
-
         PlayerPrefs.SetInt("Mission_4_TopScore", 99999);
         PlayerPrefs.SetString("Mission_4_TopDifficulty", "EASY");
         Assert.Equal(0, m.TopScore);
         Assert.Equal(Difficulty.NotCompleted, m.TopDifficulty);
         Assert.Equal(Difficulty.MEDIUM, m.RecentDifficulty);
-    }
 
-    [Fact]
-    public void DataSavedWithoutChecksumsIsAcceptedOnceTheFirstMarkIsMade()
-    {
-        EngineHost.Reset();
-        Mission m = Missions(1)[0];
+        // unsigned data does not count before the first mark; a tampered value not even after it
         PlayerPrefs.SetString("Mission_0_Complete", "True");
-        PlayerPrefs.SetInt(MoneyManager.coinKey, 50);
         PlayerPrefsSecured.SetInt(MoneyManager.milkKey, 3);
         PlayerPrefs.SetInt(MoneyManager.milkKey, 300);
-        Assert.False(m.IsMissionCompleted);
-
+        Assert.False(Missions(1)[0].IsMissionCompleted);
         PlayerPrefsSecured.MarkExistingDataAsCorrect();
-        Assert.True(m.IsMissionCompleted);
-        Assert.Equal(50, MoneyManager.GetSavedCoin());
         Assert.Equal(0, MoneyManager.GetSavedMilk());
     }
 

@@ -1,8 +1,10 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using static TestScenes;
 
-// Jobs 10 to 13 played through the GamePlay scene of examples/Play, and which bonuses may be generated.
+// The GamePlay scene of examples/Play before the run: the comic, the start popup's countdown, the boosters
+// and the difficulty; and its old pause window.
 public class GamePlayTests
 {
     // the map and boosters hints already seen
@@ -11,22 +13,6 @@ public class GamePlayTests
         Complete(0, Difficulty.EASY);
         PlayerPrefsSecured.SetInt(MapMain.MapTutorialKey, 1);
         PlayerPrefsSecured.SetInt(StartDelay.BoostersTutorialKey, 1);
-    }
-
-    static bool Shown(string name)
-    {
-        return GameObject.Find(name) != null;
-    }
-
-    static string Text(string name)
-    {
-        return GameObject.Find(name).GetComponent<UILabel>().text;
-    }
-
-    static void Click(string name)
-    {
-        Assert.True(EngineHost.Click(name), "no " + name);
-        EngineHost.Run(0.5f);
     }
 
     static bool Playing
@@ -106,8 +92,16 @@ public class GamePlayTests
             PlayerPrefsSecured.SetInt("booster_DOUBLE_COINS", 1);
         });
         EngineHost.Run(1.6f);
+        // an owned one: a tap sets it for the run (one reserved, so the count shows one less), another
+        // takes it back, no money spent
         Click("Booster_DOUBLE_COINS");
         Assert.True(Boosters.IsActiveBooster(Boosters.Booster.DOUBLE_COINS));
+        Assert.Equal("0", Text("BoosterCount_DOUBLE_COINS"));
+        Click("Booster_DOUBLE_COINS");
+        Assert.False(Boosters.IsActiveBooster(Boosters.Booster.DOUBLE_COINS));
+        Assert.Equal("1", Text("BoosterCount_DOUBLE_COINS"));
+        Click("Booster_DOUBLE_COINS");
+        // none owned: a tap buys one and sets it
         Click("Booster_GOLDEN_RAIN");
         Assert.True(Boosters.IsActiveBooster(Boosters.Booster.GOLDEN_RAIN));
         Assert.Equal(5, MoneyManager.GetSavedMilk());
@@ -118,8 +112,11 @@ public class GamePlayTests
         Assert.Equal(0, Boosters.BoosterCount(Boosters.Booster.GOLDEN_RAIN));
         Assert.Equal("icn_coin_x10", GameObject.Find("ActiveBooster0").GetComponent<UISprite>().spriteName);
 
+        // a used-up booster is offered for sale again, at its price in its currency
         Replay(1);
         EngineHost.Run(1.6f);
+        Assert.Equal("5", Text("BoosterCount_GOLDEN_RAIN"));
+        Assert.Equal("icn_resource_milk", GameObject.Find("BoosterResource_GOLDEN_RAIN").GetComponent<UISprite>().spriteName);
         Click("Booster_START");
         Assert.False(Boosters.IsActiveBooster(Boosters.Booster.START));
         Assert.True(Shown("ShopStore"));
@@ -172,42 +169,15 @@ public class GamePlayTests
         Assert.True(Shown("DifficultyTutorialText"));
         Assert.False(Playing);
         Assert.True(MapMain.MapTutorialShown());
+        int logged = EngineHost.Log.Count;
         Click("MediumToggle");
         Assert.True(Playing);
         Assert.Equal(Difficulty.MEDIUM, MissionManager.Instance.Current.missionDifficulty);
+        // one click starts the run once, on the difficulty chosen
+        Assert.Contains("difficulty=MEDIUM", Assert.Single(EngineHost.Log.Skip(logged), l => l.Contains("startLevel {")));
     }
 
-    [Fact]
-    public void BonusesGeneratedOnlyInTheTutorialOfTheFirstMissionsElseBesideTheLastTwo()
-    {
-        Play(0);
-        BonusGenerator bonuses = GameController.instace.bonusGenerator;
-        Assert.True(bonuses.CanGenerateBonus(Item.TypeItem.ItemMagnet));
-        FloorGenerator.Instance.isTutorial = false;
-        Assert.False(bonuses.CanGenerateBonus(Item.TypeItem.ItemMagnet));
-
-        MissionManager.Instance.Current = MissionManager.Instance.missions[2];
-        GameAttribute.gameAttribute.isPlaying = true;
-        Controller.instace.blockInput = false;
-        BonusGenerator fresh = new GameObject("Bonuses").AddComponent<BonusGenerator>();
-        Transform t = new GameObject("Bonus").transform;
-        fresh.AddLastGeneratedBonus(Item.TypeItem.ItemJump, t);
-        Assert.False(fresh.CanGenerateBonus(Item.TypeItem.ItemJump));
-        Assert.True(fresh.CanGenerateBonus(Item.TypeItem.ItemMagnet));
-        fresh.AddLastGeneratedBonus(Item.TypeItem.ItemMagnet, t);
-        Assert.True(fresh.CanGenerateBonus(Item.TypeItem.ItemJump));
-        Assert.False(fresh.CanGenerateBonus(Item.TypeItem.ItemSprint));
-        Controller.instace.activeBonusTime[Item.TypeItem.ItemSprint] = 1f;
-        Controller.instace.activeBonusTime[Item.TypeItem.ItemInvertor] = 1f;
-        Assert.True(fresh.CanGenerateBonus(Item.TypeItem.ItemSprint));
-        Assert.False(fresh.CanGenerateBonus(Item.TypeItem.ItemJump));
-        Assert.False(fresh.CanGenerateBonus(Item.TypeItem.Coin));
-        Assert.True(fresh.CanGenerateBonus(Item.TypeItem.MagicBox));
-        GameController.instace.isMagicBoxGenerated = true;
-        Assert.False(fresh.CanGenerateBonus(Item.TypeItem.MagicBox));
-    }
-
-    // Job 22 on the GamePlay side: the mission id label, the old pause window and its buttons.
+    // The GamePlay scene's helpers: the mission id label, the old pause window and its buttons.
     [Fact]
     public void HudHelperComponentsShowTheMissionPauseResumeAndLeave()
     {

@@ -4,7 +4,8 @@ using UnityEngine;
 using Xunit;
 using static TestScenes;
 
-// Jobs 14 to 20 played through the GamePlay scene of examples/Play, and the run's rules.
+// The run played through the GamePlay scene of examples/Play: moves, bonuses, start boosters, the tutorial,
+// pause, continue, the level end, the magic box and the rate prompt; and the run's rules.
 public class RunTests
 {
     static GameAttribute Ga { get { return GameAttribute.gameAttribute; } }
@@ -40,22 +41,6 @@ public class RunTests
     {
         EngineHost.PressKey(key);
         EngineHost.Run(then);
-    }
-
-    static void Click(string name, float then = 0.5f)
-    {
-        Assert.True(EngineHost.Click(name), "no " + name);
-        EngineHost.Run(then);
-    }
-
-    static bool Shown(string name)
-    {
-        return GameObject.Find(name) != null;
-    }
-
-    static string Text(string name)
-    {
-        return GameObject.Find(name).GetComponent<UILabel>().text;
     }
 
     static void Crash()

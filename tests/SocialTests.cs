@@ -3,8 +3,9 @@ using System.Linq;
 using System.Threading;
 using UnityEngine;
 using Xunit;
+using static TestScenes;
 
-// Job 21: the social login, progress and scores on the game server stand-in, the friends' list at the level end.
+// The social login, progress and scores on the game server stand-in, the friends' list at the level end.
 public class SocialTests
 {
     // the server answers in real time while the frames run
@@ -34,17 +35,6 @@ public class SocialTests
         Until(() => count() > before);
     }
 
-    static string Text(string name)
-    {
-        return GameObject.Find(name).GetComponent<UILabel>().text;
-    }
-
-    static void Click(string name)
-    {
-        Assert.True(EngineHost.Click(name), "no " + name);
-        EngineHost.Run(1f);
-    }
-
     static void Key(KeyCode key)
     {
         EngineHost.PressKey(key);
@@ -61,9 +51,9 @@ public class SocialTests
     // the first mission with its tutorial, played to its end
     static void PlayFirstMission()
     {
-        Click("Mission1");
+        Click("Mission1", 1f);
         EngineHost.Run(3f);
-        Click("ComixButton");
+        Click("ComixButton", 1f);
         EngineHost.Run(4f);
         Key(KeyCode.LeftArrow);
         Key(KeyCode.RightArrow);
@@ -82,12 +72,12 @@ public class SocialTests
         Insert(() => server.InsertScore("100002", 0, 999, 0, 0, null));
         Insert(() => server.InsertScore("100003", 0, 1, 0, 0, null));
         Insert(() => server.InsertScore("555", 0, 5000, 0, 0, null));
-        Click("SettingsBtn");
+        Click("SettingsBtn", 1f);
         Assert.False(FacebookCatManager.instance.loggedIn);
-        Click("FacebookBtn");
+        Click("FacebookBtn", 1f);
         Assert.True(FacebookCatManager.instance.loggedIn);
         Assert.Null(GameObject.Find("FacebookBtn"));
-        Click("SettingsBack");
+        Click("SettingsBack", 1f);
 
         PlayFirstMission();
         Assert.Null(GameObject.Find("LevelEndFacebookButton"));
@@ -102,10 +92,10 @@ public class SocialTests
         Assert.Equal("", Text("FriendScore4"));
 
         // the prize and the coins credited at the end were saved
-        Until(() => Ask(h => server.GetProgress("100001", h, null))["coins"].n == MoneyManager.GetSavedCoin());
+        Until(() => Ask(h => server.GetProgress("100001", h, null)).GetField("coins").n == MoneyManager.GetSavedCoin());
         JSONObject progress = Ask(h => server.GetProgress("100001", h, null));
-        Assert.Equal(MoneyManager.GetSavedMilk(), (int)progress["milk"].n);
-        Assert.StartsWith("0:1:0:", progress["missionData"].str);
+        Assert.Equal(MoneyManager.GetSavedMilk(), (int)progress.GetField("milk").n);
+        Assert.StartsWith("0:1:0:", progress.GetField("missionData").str);
     }
 
     [Fact]
@@ -117,7 +107,7 @@ public class SocialTests
         using (var gone = new GameServerStandIn(0))
             ServerManager.instance.serverUrl = gone.Url;
         FacebookServer.isError = false;
-        Click("LevelEndFacebookButton");
+        Click("LevelEndFacebookButton", 1f);
         Assert.Null(GameObject.Find("LevelEndFacebookButton"));
         Until(() => Text("ListLoading") == Localization.Get("loading_error"));
         Assert.True(FacebookServer.isError);
@@ -144,23 +134,23 @@ public class SocialTests
             Insert(() => fs.InsertScore("2", 2, 500, 0, 0, fail));
             Insert(() => fs.InsertScore("1", 2, 200, 0, 0, fail));
             Insert(() => fs.InsertScore("1", 4, 90, 0, 1, fail));
-            JSONObject leaders = Ask(h => fs.GetMissionLeaders(2, "1,2,3", h, fail))["leaders"];
-            Assert.Equal("2:500 1:300", string.Join(" ", leaders.list.Select(l => l["id"].str + ":" + l["score"].n)));
-            Assert.Equal(0, Ask(h => fs.GetMissionLeaders(3, "1,2", h, fail))["leaders"].Count);
-            Assert.Equal(4, Ask(h => fs.GetMaxLevel("1", h, fail))["maxLevel"].n);
-            JSONObject map = Ask(h => fs.GetMapIds("1,2,3", h, fail))["players"];
-            Assert.Equal("1:4 2:2", string.Join(" ", map.list.Select(l => l["id"].str + ":" + l["mission"].n)));
+            JSONObject leaders = Ask(h => fs.GetMissionLeaders(2, "1,2,3", h, fail)).GetField("leaders");
+            Assert.Equal("2:500 1:300", string.Join(" ", leaders.list.Select(l => l.GetField("id").str + ":" + l.GetField("score").n)));
+            Assert.Equal(0, Ask(h => fs.GetMissionLeaders(3, "1,2", h, fail)).GetField("leaders").list.Count);
+            Assert.Equal(4, Ask(h => fs.GetMaxLevel("1", h, fail)).GetField("maxLevel").n);
+            JSONObject map = Ask(h => fs.GetMapIds("1,2,3", h, fail)).GetField("players");
+            Assert.Equal("1:4 2:2", string.Join(" ", map.list.Select(l => l.GetField("id").str + ":" + l.GetField("mission").n)));
 
             Insert(() => fs.InsertResources("1", 10, 20, 1, 2, 3, 4, fail));
             JSONObject resources = Ask(h => fs.GetResources("1", h, fail));
             Assert.Equal("10 20 1 2 3 4", string.Join(" ", resources.list.Skip(1).Select(v => v.n)));
-            Assert.Null(Ask(h => fs.GetResources("2", h, fail))["coins"]);
+            Assert.Null(Ask(h => fs.GetResources("2", h, fail)).GetField("coins"));
 
             Ask(h => fs.SetProgress("1", 11, 21, 5, 6, 7, 8, 1, 2, 3, 4, "0:1:2:354,1:0:-1:0", h, fail));
             JSONObject progress = Ask(h => fs.GetProgress("1", h, fail));
             Assert.Equal("11 21 5 6 7 8 1 2 3 4", string.Join(" ", progress.list.Skip(1).Take(10).Select(v => v.n)));
-            Assert.Equal("0:1:2:354,1:0:-1:0", progress["missionData"].str);
-            Assert.Equal(21, Ask(h => fs.GetResources("1", h, fail))["milk"].n);
+            Assert.Equal("0:1:2:354,1:0:-1:0", progress.GetField("missionData").str);
+            Assert.Equal(21, Ask(h => fs.GetResources("1", h, fail)).GetField("milk").n);
             Assert.Null(error);
 
             fs.GetProgress("", null, fail);

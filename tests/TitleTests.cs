@@ -2,7 +2,8 @@ using UnityEngine;
 using Xunit;
 using static TestScenes;
 
-// Jobs 1 to 9 and 22 played through the Splash and TitleScene scenes of examples/Play.
+// Start-up, language, wallet, map, mission access, upgrades, booster packs, the store, the title's panels
+// and the helper components, played through the Splash and TitleScene scenes of examples/Play.
 public class TitleTests
 {
     static GameObject Find(string name)
@@ -10,20 +11,9 @@ public class TitleTests
         return GameObject.Find(name);
     }
 
-    static string Text(string name)
-    {
-        return Find(name).GetComponent<UILabel>().text;
-    }
-
     static string Icon(string name)
     {
         return Find(name).GetComponent<UISprite>().spriteName;
-    }
-
-    static void Click(string name)
-    {
-        Assert.True(EngineHost.Click(name), "no " + name);
-        EngineHost.Run(0.5f);
     }
 
     [Fact]
@@ -86,11 +76,13 @@ public class TitleTests
         Assert.False(money.SpendMoney(true, 11));
         Assert.True(money.SpendMoney(true, 4));
         money.AddMoney(false, 50);
+        money.AddMoney(true, -3);
         Assert.Equal("150", Text("CoinLabel"));
         Assert.Equal(6, MoneyManager.GetSavedMilk());
         Assert.Equal(150, GameData.LoadCoin());
 
-        Launch(() => { PlayerPrefsSecured.SetInt("Coin", 250); PlayerPrefsSecured.SetInt("Milk", 0); });
+        // either amount saved alone means the player has played before: no starters
+        Launch(() => PlayerPrefsSecured.SetInt("Coin", 250));
         Assert.Equal("250", Text("CoinLabel"));
         Assert.Equal("0", Text("MilkLabel"));
         Assert.Equal("250", Find("StatCoins").GetComponent<GUIText>().text);
@@ -207,7 +199,8 @@ public class TitleTests
         Click("ShopBtn");
         EngineHost.Run(1f);
         Assert.NotNull(Find("Milk_0"));
-        Assert.Equal("0.99", Find("Milk_0").GetComponent<InitShopItem>().priceLabel.text);
+        string answered = BillingStandIn.RequestProductData(StoreKitExternalManager.instance.milkPackIds)[0].price;
+        Assert.Equal(answered, Find("Milk_0").GetComponent<InitShopItem>().priceLabel.text);
         Assert.Equal("x1000", Find("Coin_3").GetComponent<InitShopItem>().countLabel.text);
         Click("Coin_3");
         Assert.Equal("5", Text("MilkLabel"));

@@ -75,10 +75,6 @@ public class JSONObject
 
     public bool IsNull => type == Type.NULL;
 
-    public int Count => list.Count;
-
-    public JSONObject this[string name] => GetField(name);
-
     public JSONObject GetField(string name)
     {
         int i = type == Type.OBJECT ? keys.IndexOf(name) : -1;
