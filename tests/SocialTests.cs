@@ -136,7 +136,7 @@ public class SocialTests
             Insert(() => fs.InsertScore("1", 4, 90, 0, 1, fail));
             JSONObject leaders = Ask(h => fs.GetMissionLeaders(2, "1,2,3", h, fail)).GetField("leaders");
             Assert.Equal("2:500 1:300", string.Join(" ", leaders.list.Select(l => l.GetField("id").str + ":" + l.GetField("score").n)));
-            Assert.Equal(0, Ask(h => fs.GetMissionLeaders(3, "1,2", h, fail)).GetField("leaders").list.Count);
+            Assert.Empty(Ask(h => fs.GetMissionLeaders(3, "1,2", h, fail)).GetField("leaders").list);
             Assert.Equal(4, Ask(h => fs.GetMaxLevel("1", h, fail)).GetField("maxLevel").n);
             JSONObject map = Ask(h => fs.GetMapIds("1,2,3", h, fail)).GetField("players");
             Assert.Equal("1:4 2:2", string.Join(" ", map.list.Select(l => l.GetField("id").str + ":" + l.GetField("mission").n)));
