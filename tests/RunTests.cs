@@ -53,8 +53,9 @@ public class RunTests
 
     static void RunTo(float z)
     {
-        while (Player.transform.position.z < z)
+        for (int i = 0; i < 1000 && Player.transform.position.z < z; i++)
             EngineHost.Step();
+        Assert.True(Player.transform.position.z >= z, "stopped before " + z);
     }
 
     // the coins standing on Mission 3's transition, z 100 to 130

@@ -124,9 +124,10 @@ public class UILocalize : MonoBehaviour
 
     protected void OnLocalize()
     {
+        if (string.IsNullOrEmpty(key)) return;
         UILabel label = GetComponent<UILabel>();
-        if (label != null && !string.IsNullOrEmpty(key)) label.text = Localization.Get(key);
+        if (label != null) label.text = Localization.Get(key);
         UISprite sprite = GetComponent<UISprite>();
-        if (sprite != null && !string.IsNullOrEmpty(key)) sprite.spriteName = Localization.Get(key);
+        if (sprite != null) sprite.spriteName = Localization.Get(key);
     }
 }
