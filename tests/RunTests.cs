@@ -208,6 +208,18 @@ public class RunTests
         Assert.False(FloorGenerator.Instance.isTutorial);
         Assert.Null(Player.GetComponent<TutorialController>());
         Assert.Equal(1, Ga.life);
+
+        // the bonus tutorial blocks input, so a tap at each step meets every coin it lays out
+        StartRun(index: 1, emptyRoad: false);
+        for (int step = 0; step < 4; step++)
+        {
+            for (int i = 0; i < 400 && Time.timeScale > 0f; i++)
+                EngineHost.Step();
+            EngineHost.Tap(new Vector2(400f, 240f));
+            EngineHost.Run(0.5f);
+        }
+        EngineHost.Run(3f);
+        Assert.Equal(25, (int)Ga.coin);
     }
 
     [Fact]
