@@ -58,6 +58,14 @@ public class RunTests
         Assert.True(Player.transform.position.z >= z, "stopped before " + z);
     }
 
+    // the tutorial's next step, at most that many frames ahead: time stops there
+    static void StepToStop(int frames)
+    {
+        for (int i = 0; i < frames && Time.timeScale > 0f; i++)
+            EngineHost.Step();
+        Assert.Equal(0f, Time.timeScale);
+    }
+
     // the coins standing on Mission 3's transition, z 100 to 130
     static int RampCoins()
     {
@@ -185,9 +193,7 @@ public class RunTests
         KeyCode[] keys = { KeyCode.LeftArrow, KeyCode.RightArrow, KeyCode.UpArrow, KeyCode.DownArrow, KeyCode.None };
         foreach (KeyCode expected in keys)
         {
-            for (int i = 0; i < 200 && Time.timeScale > 0f; i++)
-                EngineHost.Step();
-            Assert.Equal(0f, Time.timeScale);
+            StepToStop(200);
             Assert.Equal(expected != KeyCode.None, Shown("TutorialArrow"));
             Key(expected == KeyCode.LeftArrow ? KeyCode.RightArrow : KeyCode.LeftArrow);
             Assert.Equal(0f, Time.timeScale);
@@ -213,8 +219,7 @@ public class RunTests
         StartRun(index: 1, emptyRoad: false);
         for (int step = 0; step < 4; step++)
         {
-            for (int i = 0; i < 400 && Time.timeScale > 0f; i++)
-                EngineHost.Step();
+            StepToStop(400);
             EngineHost.Tap(new Vector2(400f, 240f));
             EngineHost.Run(0.5f);
         }
