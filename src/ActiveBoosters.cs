@@ -30,6 +30,7 @@ public class ActiveBoosters : MonoBehaviour {
         if (uiboosters != null)
         {
             int i = 0;
+            coinEnabled = false;
             //combined coins
             if (Boosters.IsActiveBooster(Boosters.Booster.DOUBLE_COINS) && Boosters.IsActiveBooster(Boosters.Booster.GOLDEN_RAIN))
             {
@@ -40,8 +41,7 @@ public class ActiveBoosters : MonoBehaviour {
                 sprite.atlas = coinX10Atals;
                 sprite.spriteName = spriteCoinsX10;
                 sprite.aspectRatio = (float)sprite.GetAtlasSprite().width / (float)sprite.GetAtlasSprite().height;
-                // coinEnabled is never reset here, so once set it keeps skipping the separate x2
-                // and x5 icons on later calls.
+                // coinEnabled skips the separate x2 and x5 icons below; each call sets it anew.
                 coinEnabled = true;
             }
 

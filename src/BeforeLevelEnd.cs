@@ -33,7 +33,7 @@ public class BeforeLevelEnd : MonoBehaviour {
         priceLabel.text = Localization.Get("save_for") + " " + currPrice;
         milkLabel.text = MoneyManager.GetSavedMilk().ToString();
         // OnEnable restarts this each time the panel shows, re-reading the attempt count.
-        StartCoroutine(UpdateTimer());
+        StartCoroutine("UpdateTimer");
     }
     
     IEnumerator UpdateTimer() {

@@ -2,11 +2,12 @@ using UnityEngine;
 
 public class FixRatio : MonoBehaviour {
 	/// <summary>
-	/// Read once when the component is created. On 1920x1080 this is about 1.78.
+	/// Read once in Start. On 1920x1080 this is about 1.78.
 	/// </summary>
-	float ratio = (float)Screen.width/(float)Screen.height;
+	float ratio;
 
 	void Start () {
+		ratio = (float)Screen.width/(float)Screen.height;
 		Vector3 scale = GetComponent<GUITexture>().transform.localScale;
 		// With ratio 1.78 an x scale of 1 becomes 0.5625.
 		scale.x = scale.x/ratio;

@@ -34,7 +34,7 @@ public class GamePlayGUI : MonoBehaviour {
 	// Update is called once per frame
 	void Update ()
 	 {
-		if(FloorGenerator.Instance.initComplete){
+		if(FloorGenerator.Instance != null && FloorGenerator.Instance.initComplete){
 		
 		// The casts truncate, so 12.9 is shown as "12".
 		coins.text = ((int)GameAttribute.gameAttribute.coin).ToString();

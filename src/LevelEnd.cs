@@ -52,8 +52,8 @@ public class LevelEnd: MonoBehaviour
     {
         instance = this;
 
-        // hide facebook button if player is logged in
-        NGUITools.SetActive (facebookButton, !FacebookCatManager.instance.loggedIn);
+        // hide facebook button if player is logged in or there is no FacebookCatManager
+        NGUITools.SetActive (facebookButton, FacebookCatManager.instance != null && !FacebookCatManager.instance.loggedIn);
 
         // list of all sub-labels
         UILabel[] all = list.GetComponentsInChildren<UILabel>(true);

@@ -14,9 +14,13 @@ public class MapItem : MonoBehaviour {
 	
 	private UILabel additionalText;
 
-	private void Start () {
+	// Found in Awake, before any item's Start: the head's Start sets the labels of the whole chain.
+	private void Awake () {
 		additionalText = GetComponentInChildren<UILabel>();
 		additionalText.text = "";
+	}
+
+	private void Start () {
 		// A lone item gets index -1. The head of a chain numbers the whole chain.
 		if (PrevItem == null && NextItem == null)
 		{

@@ -136,9 +136,9 @@ public class MovingObstacle : MonoBehaviour
                 {
                     if (item.itemAudio == null)
                     {
-                        // The audio source is created on the animator's object, so this branch
-                        // needs an animator to be present.
-                        item.itemAudio = SoundManager.PlaySFX(animator.gameObject, item.sfxName);
+                        // The audio source is created on the animator's object, or on this one
+                        // when the model has no animator.
+                        item.itemAudio = SoundManager.PlaySFX(animator != null ? animator.gameObject : gameObject, item.sfxName);
                     }
                     if (!item.itemAudio.isPlaying && !SoundManager.IsSFXMuted())
                     {

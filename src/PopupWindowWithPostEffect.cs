@@ -12,6 +12,8 @@ public class PopupWindowWithPostEffect : PopupWindow
         Util.Log("child resume");
         // Restarts the countdown each time the window is resumed.
         currentSec = delay;
+        CancelInvoke("PopupPostEffect");
+        InvokeRepeating("PopupPostEffect", 0, 1);
 
         Time.timeScale = timeScaleAfterResume;
         

@@ -50,9 +50,13 @@ public class TitlePanelsManager : MonoBehaviour
         backgroundTweener = background.GetComponent<TweenAlpha>();
         // The static instance points at the most recently awakened manager.
         instance = this;
-        // Subscribed here and never removed, so the handler stays attached after this object is
-        // destroyed.
+        // Subscribed here and removed in OnDestroy, so a reloaded title scene keeps one handler.
         EtceteraAndroidManager.alertButtonClickedEvent += EtceteraAndroidManager_alertButtonClickedEvent;
+    }
+
+    private void OnDestroy()
+    {
+        EtceteraAndroidManager.alertButtonClickedEvent -= EtceteraAndroidManager_alertButtonClickedEvent;
     }
 
     /// <summary>

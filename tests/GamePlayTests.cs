@@ -195,9 +195,14 @@ public class GamePlayTests
         Assert.True(EngineHost.Click("PauseMenuButton"));
         Assert.True(Shown("PauseMenu"));
         Assert.Equal(0f, Time.timeScale);
+        int logged = EngineHost.Log.Count;
         Assert.True(EngineHost.Click("PauseMenuResume"));
         Assert.False(Shown("PauseMenu"));
         Assert.Equal(1f, Time.timeScale);
+        // the resume's countdown: 3, 2, 1 a second apart, then it stops
+        EngineHost.Run(5f);
+        Assert.Equal(new[] { "[log] 3", "[log] 2", "[log] 1" }, EngineHost.Log.Skip(logged).Where(l => l.Length == 7));
+        Assert.Equal(4, EngineHost.Log.Skip(logged).Count(l => l.EndsWith("PopupPostEffect")));
         GameAttribute.gameAttribute.coin = 5;
         Assert.True(EngineHost.Click("PauseMenuButton"));
         Assert.True(EngineHost.Click("ExitBtn"));

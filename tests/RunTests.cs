@@ -112,6 +112,15 @@ public class RunTests
         float moverZ = mover.transform.position.z;
         EngineHost.Run(0.5f);
         Assert.True(mover.transform.position.z < moverZ);
+        // a mover whose model has no animator plays its sound from itself
+        GameObject bare = new GameObject("BareMover");
+        bare.transform.position = mover.transform.position;
+        Item bareItem = bare.AddComponent<Item>();
+        bareItem.typeItem = Item.TypeItem.Moving_Obstacle;
+        bareItem.sfxName = "moving_obstacle";
+        bare.AddComponent<MovingObstacle>();
+        EngineHost.Run(0.2f);
+        Assert.True(bareItem.itemAudio.isPlaying);
 
         Put(Item.TypeItem.ItemMultiply, 3f);
         EngineHost.Run(0.5f);

@@ -47,10 +47,12 @@ namespace UnityEngine
         internal readonly Action[] calls = new Action[3];
 
         public Coroutine StartCoroutine(IEnumerator routine) => Runtime.StartRoutine(this, routine, null);
+        public Coroutine StartCoroutine(string methodName) => Runtime.StartRoutine(this, (IEnumerator)Runtime.FindMethod(GetType(), methodName).Invoke(this, null), methodName);
         public void StopCoroutine(string methodName) => Runtime.StopRoutines(this, methodName);
         public void StopAllCoroutines() => Runtime.StopRoutines(this, null);
 
         public void Invoke(string methodName, float time) => Runtime.AddInvoke(this, methodName, time);
+        public void InvokeRepeating(string methodName, float time, float repeatRate) => Runtime.AddInvoke(this, methodName, time, repeatRate);
         public void CancelInvoke(string methodName = null) => Runtime.CancelInvokes(this, methodName);
 
         public static void print(object message) => Debug.Log(message);

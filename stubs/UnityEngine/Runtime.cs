@@ -30,7 +30,7 @@ namespace UnityEngine
 
     static class Runtime
     {
-        sealed class Inv { public MonoBehaviour owner; public string name; public float due; public int frame; public bool dead; }
+        sealed class Inv { public MonoBehaviour owner; public string name; public float due, repeat; public int frame; public bool dead; }
         sealed class Load { public string name; public bool additive; public AsyncOperation op; public int frame; }
 
         internal static readonly List<GameObject> objects = new List<GameObject>();
@@ -196,8 +196,8 @@ namespace UnityEngine
                 if (c.owner == (object)owner && (method == null || c.method == method)) c.done = true;
         }
 
-        internal static void AddInvoke(MonoBehaviour owner, string name, float time) =>
-            invokes.Add(new Inv { owner = owner, name = name, due = Time.time + time, frame = Time.frameCount });
+        internal static void AddInvoke(MonoBehaviour owner, string name, float time, float repeat = 0f) =>
+            invokes.Add(new Inv { owner = owner, name = name, due = Time.time + time, repeat = repeat, frame = Time.frameCount });
         internal static void CancelInvokes(MonoBehaviour owner, string name) =>
             invokes.ForEach(i => i.dead |= i.owner == (object)owner && (name == null || i.name == name));
 
@@ -303,7 +303,8 @@ namespace UnityEngine
             {
                 i.dead |= i.owner.destroyed;
                 if (i.dead || Time.time < i.due || Time.frameCount <= i.frame) continue;
-                i.dead = true;
+                i.dead = i.repeat <= 0f;
+                i.due += i.repeat;
                 MethodInfo m = FindMethod(i.owner.GetType(), i.name);
                 if (m == null) Debug.LogError("Trying to Invoke method: " + i.owner.GetType().Name + "." + i.name + " couldn't be called.");
                 Call(i.owner, m);

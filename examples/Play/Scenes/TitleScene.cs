@@ -101,9 +101,8 @@ public static class TitleScene
         int[] stars = { 0, 2, 3, 5, 7, 9, 11, 13 };
         int[] milk = { 0, 5, 8, 10, 12, 15, 18, 20 };
         Setting[] settings = { Setting.Meadows, Setting.Meadows, Setting.Mountains, Setting.Meadows, Setting.Mountains, Setting.Mountains, Setting.Meadows, Setting.Mountains };
-        MapItem next = null;
-        // Built from the last mission back, so each item has started when the head numbers the chain.
-        for (int i = stars.Length - 1; i >= 0; i--)
+        MapItem prev = null;
+        for (int i = 0; i < stars.Length; i++)
         {
             GameObject go = Go("Mission" + (i + 1), map.gameObject);
             go.transform.localPosition = new Vector3(i % 2 == 0 ? -120f : 120f, 150f * i, 0f);
@@ -126,9 +125,9 @@ public static class TitleScene
             m.missionDiffAdd = 50 * i;
             m.commonPatternChance = 50;
             m.prize = new[] { 2 + i, 4 + 2 * i, 6 + 3 * i };
-            item.NextItem = next;
-            if (next != null) next.PrevItem = item;
-            next = item;
+            item.PrevItem = prev;
+            if (prev != null) prev.NextItem = item;
+            prev = item;
         }
         map.starsLabel = starsLabel;
 
