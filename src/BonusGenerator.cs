@@ -148,7 +148,7 @@ public class BonusGenerator : MonoBehaviour {
         // Weighted pick over the cumulative sums; if all weights are zero nothing matches and Null
         // is returned.
         var result = Random.Range(0, totalChance);
-        var tmp = totalChance;
+        var total = totalChance;
         totalChance = 0.0f;
         var ret = Item.TypeItem.Null;
         foreach (var bonus in bonuses)
@@ -164,7 +164,7 @@ public class BonusGenerator : MonoBehaviour {
         bonuses[magicBoxID].chance = 0.0f;
         if (ret == Item.TypeItem.MagicBox)
         {
-            Debug.LogWarning("MagicBox, sum: " + totalChance + ", total: " + tmp);
+            Debug.LogWarning("MagicBox, sum: " + totalChance + ", total: " + total);
         }
         return ret;
     }

@@ -152,14 +152,14 @@ public class GameplayPanelsManager : MonoBehaviour {
 		// is kept on the MysteryBox.
 		LeanTween.cancel (Camera.main.gameObject);
 
-		MysteryBox b = magicBox.GetComponent <MysteryBox>();
+		MysteryBox mysteryBox = magicBox.GetComponent <MysteryBox>();
 
-		b.prevCameraPos = Camera.main.transform.position;
-		b.prevCameraRotation = Camera.main.transform.rotation;
-		b.prevCameraFOV = Camera.main.fieldOfView;
-		Camera.main.transform.position = magicBox.transform.position + b.cameraPos;
-		Camera.main.transform.rotation = b.cameraRotation;
-		Camera.main.fieldOfView = b.cameraFOV;
+		mysteryBox.prevCameraPos = Camera.main.transform.position;
+		mysteryBox.prevCameraRotation = Camera.main.transform.rotation;
+		mysteryBox.prevCameraFOV = Camera.main.fieldOfView;
+		Camera.main.transform.position = magicBox.transform.position + mysteryBox.cameraPos;
+		Camera.main.transform.rotation = mysteryBox.cameraRotation;
+		Camera.main.fieldOfView = mysteryBox.cameraFOV;
 
 	}
 
@@ -283,10 +283,10 @@ public class GameplayPanelsManager : MonoBehaviour {
 
 		} else if (!transitionInProgress)
 		{
-			EventDelegate.Callback HideTo = () => {
+			EventDelegate.Callback showAfterHide = () => {
 				ShowPopup(go, hidePluses, resourcesAboveBackground, OnCompleteExt, disableBackground);
 			};
-			HidePopup(false, HideTo);
+			HidePopup(false, showAfterHide);
 		}
 	}
 

@@ -31,14 +31,14 @@ public class GenerateShop : MonoBehaviour {
         for (var i = 0; i < products.Count; i++)
         {
             if (!products[i].show || products[i].isShow == true) continue;
-            var tempProd = products[i].type == StoreKitExternalManager.ProductType.Milk ? milk : coin;
-            var itemProduct = (GameObject)Instantiate(tempProd);
-            var tempTransform = tempProd.transform;
+            var prefab = products[i].type == StoreKitExternalManager.ProductType.Milk ? milk : coin;
+            var itemProduct = (GameObject)Instantiate(prefab);
+            var prefabTransform = prefab.transform;
             var itemTransform = itemProduct.transform;
-            itemTransform.parent = tempTransform.parent;
-            itemTransform.localScale = tempTransform.localScale;
-            itemTransform.position = tempTransform.position;
-            itemTransform.localPosition = tempTransform.localPosition;
+            itemTransform.parent = prefabTransform.parent;
+            itemTransform.localScale = prefabTransform.localScale;
+            itemTransform.position = prefabTransform.position;
+            itemTransform.localPosition = prefabTransform.localPosition;
             itemProduct.name = products[i].type.ToString() + "_" + i;
             itemProduct.SetActive(true);
             products[i].isShow = true;

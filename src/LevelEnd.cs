@@ -106,10 +106,10 @@ public class LevelEnd: MonoBehaviour
 
         // True only on the last tutorial mission before the map tutorial is shown; this blocks the
         // next level like being the last mission does.
-        bool tutorialShown = MissionManager.Instance.Current.missionIndex == MapMain.TutorialMissionsCount - 1
+        bool mapTutorialPending = MissionManager.Instance.Current.missionIndex == MapMain.TutorialMissionsCount - 1
                 && !MapMain.MapTutorialShown();
 
-        nextAvailable = (isLast || tutorialShown) ? false : MissionManager.Instance.IsMissionAvailable (MissionManager.Instance.Next);
+        nextAvailable = (isLast || mapTutorialPending) ? false : MissionManager.Instance.IsMissionAvailable (MissionManager.Instance.Next);
 
         // The cast binds before the division, so 120 coins and 2345.7 distance give 120 + 2345 /
         // 10 = 354.
@@ -302,11 +302,11 @@ public class LevelEnd: MonoBehaviour
         // Does nothing until the map tutorial has been shown.
         if (MapMain.MapTutorialShown ())
         {
-            BackClick2 ();
+            FadeToTitle ();
         }
     }
 
-    private void BackClick2()
+    private void FadeToTitle()
     {
         // play camera fade
         GamePlayFade.instance.CameraFade();
@@ -331,7 +331,7 @@ public class LevelEnd: MonoBehaviour
             // go to next mission if last completed and levels are available
             if(isLast || !nextAvailable) {
                 // no more levels or next level is locked
-                BackClick2();
+                FadeToTitle();
             }
             else {
                 // switch to next mission

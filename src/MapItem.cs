@@ -40,12 +40,12 @@ public class MapItem : MonoBehaviour {
 			Debug.LogWarning("Map Item placed in wrong place.");
 			return;
 		}
-		string item = mapMain.GetMissionSprite(index);
+		string spriteName = mapMain.GetMissionSprite(index);
 		UIButton self = GetComponent<UIButton>();
 		// The button is disabled while its sprite changes, then re-enabled only when `enable` is
 		// true.
 		self.enabled = false;
-		self.normalSprite = item;
+		self.normalSprite = spriteName;
 		self.enabled = enable;
 	}
 	

@@ -89,9 +89,9 @@ public class MoneyManager : MonoBehaviour
     /// <summary>
     /// Saves the value for milk to the device.
     /// </summary>
-    private void SaveMilk(int coin)
+    private void SaveMilk(int milk)
 	{
-        PlayerPrefsSecured.SetInt(milkKey, coin);
+        PlayerPrefsSecured.SetInt(milkKey, milk);
     }
 	
     /// <summary>

@@ -35,7 +35,7 @@ public class MysteryBox : MonoBehaviour {
     /// The animation entry matching the rolled bonus; it stays from the last roll if no entry
     /// matches.
     /// </summary>
-    private BonusAnimation animator = null;
+    private BonusAnimation prizeAnimation = null;
     private MagicBoxGenerator.BonusChance rndBonus;
 
     private Transform prize = null;
@@ -60,18 +60,18 @@ public class MysteryBox : MonoBehaviour {
         {
             OnClick();
         }
-        if (animator != null && prize!= null && isAnimation)
+        if (prizeAnimation != null && prize!= null && isAnimation)
         {
-            if (prize.localPosition.y < animator.endPosition)
+            if (prize.localPosition.y < prizeAnimation.endPosition)
             {
                 // Each frame moves the prize part of the way toward the end height above its
                 // current spot, so the rise slows only by frame time.
-                prize.localPosition = Vector3.Lerp(prize.localPosition, prize.localPosition + new Vector3(0, animator.endPosition, 0), Time.deltaTime * 0.8f);
+                prize.localPosition = Vector3.Lerp(prize.localPosition, prize.localPosition + new Vector3(0, prizeAnimation.endPosition, 0), Time.deltaTime * 0.8f);
             }
             // Scale is only checked on z, since the lerp target keeps all three axes equal.
-            if (prize.localScale.z < animator.endScale)
+            if (prize.localScale.z < prizeAnimation.endScale)
             {
-                prize.localScale = Vector3.Lerp(prize.localScale, new Vector3(animator.endScale, animator.endScale, animator.endScale), Time.deltaTime * 0.7f);
+                prize.localScale = Vector3.Lerp(prize.localScale, new Vector3(prizeAnimation.endScale, prizeAnimation.endScale, prizeAnimation.endScale), Time.deltaTime * 0.7f);
             }
         }
     }
@@ -118,17 +118,17 @@ public class MysteryBox : MonoBehaviour {
         {
             if (anim.type == rndBonus.type)
             {
-                this.animator = anim;
+                prizeAnimation = anim;
                 break;
             }
         }
         // Needs an entry in animations for every bonus type the generator can return, or the
         // instantiate gets nothing valid.
-        prize = ((GameObject)Instantiate(this.animator.gameobject, Vector3.zero, Quaternion.identity)).transform;
+        prize = ((GameObject)Instantiate(prizeAnimation.gameobject, Vector3.zero, Quaternion.identity)).transform;
         prize.parent = magicBoxPref.transform;
         prize.localPosition = Vector3.zero;
         prize.localRotation = Quaternion.identity;
-        prize.localScale = new Vector3(animator.startScale, animator.startScale, animator.startScale);
+        prize.localScale = new Vector3(prizeAnimation.startScale, prizeAnimation.startScale, prizeAnimation.startScale);
         RotateModel mod = prize.GetComponent<RotateModel>();
         if (mod != null) { mod.rotationSpeed = 2; }
 

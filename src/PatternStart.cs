@@ -15,11 +15,11 @@ public class PatternStart : MonoBehaviour
 		Controller control = other.gameObject.GetComponent<Controller>();
 		if(control != null)
 		{
-			string pId = FloorGenerator.Instance.GetPatternIdAtPosition(this.transform.position.z);
+			string patternId = FloorGenerator.Instance.GetPatternIdAtPosition(this.transform.position.z);
 
 
 			Dictionary<string,string> parameters = new Dictionary<string, string>();
-			parameters.Add(StatisticsManager.patternId, pId);			
+			parameters.Add(StatisticsManager.patternId, patternId);			
 			StatisticsManager.logEventWithParameters(StatisticsManager.patternEnter, parameters);
 			PoolManagerHelper.Despawn(transform);
 		}

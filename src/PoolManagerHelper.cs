@@ -8,8 +8,8 @@ using UnityEngine;
 /// </summary>
 public class PoolManagerHelper
 {
-	private const string PoolName = "Floor"; //It can be any name in string format
-    private const string PoolName2 = "Level";
+	private const string FloorPoolName = "Floor"; //It can be any name in string format
+    private const string LevelPoolName = "Level";
 
     private static Setting currentLevelPoolSetting = (Setting)(-1);
 
@@ -30,10 +30,10 @@ public class PoolManagerHelper
     {
         get
         {
-            if (PoolManager.Pools.ContainsKey(PoolName2))
-                return PoolManager.Pools[PoolName2];
+            if (PoolManager.Pools.ContainsKey(LevelPoolName))
+                return PoolManager.Pools[LevelPoolName];
             
-            SpawnPool pool = PoolManager.Pools.Create(PoolName2);
+            SpawnPool pool = PoolManager.Pools.Create(LevelPoolName);
             pool.gameObject.isStatic = true;
 			pool.dontDestroyOnLoad = true;
             return pool;
@@ -44,11 +44,11 @@ public class PoolManagerHelper
 	{
 		get
 		{
-			if (PoolManager.Pools.ContainsKey(PoolName))
-				return PoolManager.Pools[PoolName];
+			if (PoolManager.Pools.ContainsKey(FloorPoolName))
+				return PoolManager.Pools[FloorPoolName];
 			else
 			{
-				SpawnPool pool = PoolManager.Pools.Create(PoolName);
+				SpawnPool pool = PoolManager.Pools.Create(FloorPoolName);
                 pool.dontDestroyOnLoad = true;
                 pool.gameObject.isStatic = true;
                 return pool;        

@@ -50,16 +50,16 @@ public class ProgressBars : MonoBehaviour {
 
                     freeBar = bars[i];
                     // Each bar needs a child named Icon with a UISprite, or this lookup fails.
-                    UISprite s = freeBar.transform.FindChild("Icon").gameObject.GetComponent<UISprite>();
+                    UISprite icon = freeBar.transform.FindChild("Icon").gameObject.GetComponent<UISprite>();
 
-                    BonusSprite sp = bonusSprites.Find(x => x.type == bonusType);
+                    BonusSprite bonusSprite = bonusSprites.Find(x => x.type == bonusType);
                     // Types with no sprite entry keep whatever icon the bar had before.
-                    if (sp != null)
+                    if (bonusSprite != null)
                     {
-                        s.atlas = sp.atlas;
-                        s.spriteName = sp.sprite;
-                        s.aspectRatio = sp.aspect;
-                        s.topAnchor.relative = sp.topSize;
+                        icon.atlas = bonusSprite.atlas;
+                        icon.spriteName = bonusSprite.sprite;
+                        icon.aspectRatio = bonusSprite.aspect;
+                        icon.topAnchor.relative = bonusSprite.topSize;
                     }
 
 					ShowProgressBar(freeBar);

@@ -60,11 +60,11 @@ using System.Collections.Generic;
             {
                 // Builds "UI_Atlases/<localized name>_HD", so the language has to be set first.
                 string path = string.Format("{0}/{1}{2}", atlasesPath, Localization.Get(atlasNames[i]), suffix);
-                GameObject tempPrefab = Resources.Load(path, typeof(GameObject)) as GameObject;
+                GameObject atlasPrefab = Resources.Load(path, typeof(GameObject)) as GameObject;
                 // If the resource is missing, that atlas keeps its current replacement.
-                if (tempPrefab != null)
+                if (atlasPrefab != null)
                 {
-                    atlasRefs[i].replacement = tempPrefab.GetComponent<UIAtlas>();
+                    atlasRefs[i].replacement = atlasPrefab.GetComponent<UIAtlas>();
                 }
             }
         }

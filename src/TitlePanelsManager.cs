@@ -122,7 +122,7 @@ public class TitlePanelsManager : MonoBehaviour
             // The popup is captured because currentPopup is cleared inside the finish callback.
             var popup = currentPopup;
 
-            EventDelegate.Callback DoIt = () =>
+            EventDelegate.Callback deactivatePopup = () =>
             {
                 NGUITools.SetActive(popup, false);
                 currentPopup = null;
@@ -134,7 +134,7 @@ public class TitlePanelsManager : MonoBehaviour
 
             // Both callbacks are one-shot, so the shared tweener does not repeat them on later
             // plays.
-            EventDelegate.Add(tweener.onFinished, DoIt, true);
+            EventDelegate.Add(tweener.onFinished, deactivatePopup, true);
             EventDelegate.Add(tweener.onFinished, OnComplete, true);
 
             // Playing reverse then resetting starts the fade from full alpha down to zero.
@@ -283,11 +283,11 @@ public class TitlePanelsManager : MonoBehaviour
 
         }
     }
-    private void EtceteraAndroidManager_alertButtonClickedEvent(string obj)
+    private void EtceteraAndroidManager_alertButtonClickedEvent(string caption)
     {
         // The pressed button is matched by its localized caption, so Yes and No must not share the
         // same text.
-        if (obj.ToString() == Localization.Get("Exit.Yes"))
+        if (caption == Localization.Get("Exit.Yes"))
         {
             Application.Quit();
         }
