@@ -40,7 +40,7 @@ public class ActiveBoosters : MonoBehaviour {
                 sprite.enabled = true;
                 sprite.atlas = coinX10Atals;
                 sprite.spriteName = spriteCoinsX10;
-                sprite.aspectRatio = (float)sprite.GetAtlasSprite().width / (float)sprite.GetAtlasSprite().height;
+                sprite.aspectRatio = (float)sprite.GetAtlasSprite().width / sprite.GetAtlasSprite().height;
                 // coinEnabled skips the separate x2 and x5 icons below; each call sets it anew.
                 coinEnabled = true;
             }

@@ -28,7 +28,7 @@ public class AnchorToLabel : MonoBehaviour
         mUpdateFrame = frame;
 
         // Sets the shared static scale. For example, fontSize 24 over a default of 32 gives 0.75.
-        NGUIText.fontScale = (float)Label.fontSize * 1f / Label.defaultFontSize;
+        NGUIText.fontScale = (float)Label.fontSize / Label.defaultFontSize;
         switch(Label.alignment)
         {
             case NGUIText.Alignment.Left:

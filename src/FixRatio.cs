@@ -7,7 +7,7 @@ public class FixRatio : MonoBehaviour {
 	float ratio;
 
 	void Start () {
-		ratio = (float)Screen.width/(float)Screen.height;
+		ratio = (float)Screen.width/Screen.height;
 		Vector3 scale = GetComponent<GUITexture>().transform.localScale;
 		// With ratio 1.78 an x scale of 1 becomes 0.5625.
 		scale.x = scale.x/ratio;

@@ -8,6 +8,4 @@ public class FloorItem : MonoBehaviour
 	/// scripts.
 	/// </summary>
 	public bool Transition = false;
-
-	private Transform _transform;
 }

@@ -2,11 +2,6 @@ using UnityEngine;
 
 public class GameData : MonoBehaviour {
 
-	public GameData()
-	{
-	}
-	
-
     /// <summary>
     /// Coins are stored under the key "Coin". A missing key loads as 0.
     /// </summary>

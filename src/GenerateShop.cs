@@ -30,7 +30,7 @@ public class GenerateShop : MonoBehaviour {
         }
         for (var i = 0; i < products.Count; i++)
         {
-            if (!products[i].show || products[i].isShow == true) continue;
+            if (!products[i].show || products[i].isShow) continue;
             var prefab = products[i].type == StoreKitExternalManager.ProductType.Milk ? milk : coin;
             var itemProduct = (GameObject)Instantiate(prefab);
             var prefabTransform = prefab.transform;

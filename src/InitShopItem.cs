@@ -24,7 +24,7 @@ public class InitShopItem : MonoBehaviour {
 
 	private string GetPriceString()
 	{
-		return String.Format(milk ? "{0}" : "{0}", price);
+		return String.Format("{0}", price);
 	}
 	public static string GetCountString(int count)
 	{
@@ -59,7 +59,7 @@ public class InitShopItem : MonoBehaviour {
 			// a plain integer.
 			if (MoneyManager.instance.SpendMoney(true, int.Parse(price))) 
 			{
-				StatisticsManager.logCoinsPurchase(price.ToString(), count.ToString(), "undefined");
+				StatisticsManager.logCoinsPurchase(price, count.ToString(), "undefined");
 				MoneyManager.instance.AddMoney(false, count, true);
 			}
 		}

@@ -7,10 +7,7 @@ public class LineItem
 	/// Starts as five null slots; owners must fill each one before use.
 	/// </summary>
 	public  ItemInfo[] items = new ItemInfo[ItemPattern.LANES_COUNT];
-	
-	public LineItem()
-	{
-	}
+
 	public ItemInfo this[int index]
 	{
 		get { return items[index]; }

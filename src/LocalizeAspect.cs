@@ -36,7 +36,7 @@ public class LocalizeAspect : MonoBehaviour {
                 return;
             }
             // Width over height; for example, a 200x100 sprite gives 2.
-            sprite.aspectRatio = ((float)atlasSprite.width)/((float)atlasSprite.height);
+            sprite.aspectRatio = (float)atlasSprite.width/atlasSprite.height;
         }
     }
 }

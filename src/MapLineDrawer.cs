@@ -37,11 +37,6 @@ public class MapLineDrawer : MonoBehaviour {
 			VectorLine.Destroy(ref line);
 			line = null;
 		}
-		Vector3[] points = new Vector3[items.Count];
-		for (int m = 0; m < items.Count; m++)
-		{
-			points[m] = items[m];
-		}
 		// Ten spline segments per item. Five items give 50 segments and 51 points.
 		int spline = items.Count*10;
 		line = new VectorLine("Square", new Vector3[spline+1], Color.red, lineMaterial, LineSize*ScreenWidthModifier, LineType.Continuous);

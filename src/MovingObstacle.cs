@@ -102,7 +102,7 @@ public class MovingObstacle : MonoBehaviour
             else
             {
 
-                RaycastHit hit = new RaycastHit();
+                RaycastHit hit;
                 // The ray starts one unit up and points backward, which is also the direction of
                 // travel.
                 Ray ray = new Ray(transform.position + modelPosition + Vector3.up, Vector3.back);

@@ -49,7 +49,7 @@ public class MysteryBox : MonoBehaviour {
 
     void Awake()
     {
-        bonusGenerator = gameObject.GetComponent<MagicBoxGenerator>();
+        bonusGenerator = GetComponent<MagicBoxGenerator>();
         boxOpen = false;
         boxAnimation = magicBoxPref.GetComponentInChildren<Animator>();
     }

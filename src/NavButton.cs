@@ -1,11 +1,8 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 public class NavButton : MonoBehaviour 
 {
 	public string levelName;
-
-    private static Dictionary<string, int> el;
 
 	void Start()
 	{
@@ -18,7 +15,7 @@ public class NavButton : MonoBehaviour
     /// </summary>
     void OnMouseUpAsButton()
     {
-		switch(this.name)
+		switch(name)
 		{
 			case "RestartBtn":
 			GameAttribute.gameAttribute.Reset();

@@ -3,9 +3,6 @@ using System.Collections.Generic;
 
 public class PatternStart : MonoBehaviour 
 {
-	public PatternStart()
-	{
-	}	
 	/// <summary>
 	/// Only the player's Controller triggers this; the marker logs the pattern id once and returns
 	/// itself to the Floor pool.
@@ -15,7 +12,7 @@ public class PatternStart : MonoBehaviour
 		Controller control = other.gameObject.GetComponent<Controller>();
 		if(control != null)
 		{
-			string patternId = FloorGenerator.Instance.GetPatternIdAtPosition(this.transform.position.z);
+			string patternId = FloorGenerator.Instance.GetPatternIdAtPosition(transform.position.z);
 
 
 			Dictionary<string,string> parameters = new Dictionary<string, string>();

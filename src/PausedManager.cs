@@ -60,9 +60,9 @@ public class PausedManager : MonoBehaviour
     {
         // Level objects are cleared before the scene change, as both callbacks run when the fade
         // finishes in that order.
-        GamePlayFade.instance.AddOnFinished(new EventDelegate.Callback(FloorGenerator.Instance.DestoryLevelEnd), true);
+        GamePlayFade.instance.AddOnFinished(FloorGenerator.Instance.DestoryLevelEnd, true);
         
-        GamePlayFade.instance.AddOnFinished(new EventDelegate.Callback(ToTitle), true);
+        GamePlayFade.instance.AddOnFinished(ToTitle, true);
         GamePlayFade.instance.CameraFade();
     }
 

@@ -9,7 +9,7 @@ public class PopupWindow : MonoBehaviour
 	}
 
 	public GameObject window;
-	public PopupWindow.popupAction action;
+	public popupAction action;
 	protected float timeScaleAfterResume = 1;
 
 	/// <summary>
@@ -21,11 +21,11 @@ public class PopupWindow : MonoBehaviour
 
 		switch (action)
 		{
-			case PopupWindow.popupAction.SHOW_POPUP:
+			case popupAction.SHOW_POPUP:
 				currentActive = true;
 				break;
 
-			case PopupWindow.popupAction.HIDE_POPUP:
+			case popupAction.HIDE_POPUP:
 				currentActive = false;
 				break;
 		}

@@ -1,9 +1,11 @@
+using UnityEngine;
+
 /// <summary>
 /// Only shows or hides the settings panel; it changes no other state.
 /// </summary>
-public class TitleGUI : UnityEngine.MonoBehaviour {
+public class TitleGUI : MonoBehaviour {
 
-	public UnityEngine.GameObject settings;
+	public GameObject settings;
 
 	public void ShowSettings() {
 		NGUITools.SetActive(settings, true);

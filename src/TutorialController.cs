@@ -28,7 +28,7 @@ public class TutorialController : MonoBehaviour {
 		Util.Log("Tutorial controller start");
 		currentInputStep = 0;
 		currentBonusStep = 0;
-		tutorialGUI = GameObject.Find("UI Root").GetComponentsInChildren(typeof(TutorialGUI), true)[0] as TutorialGUI;
+		tutorialGUI = GameObject.Find("UI Root").GetComponentsInChildren<TutorialGUI>(true)[0];
 		isSlowDown = false;
 		// lastStep is the largest raw pattern position, then shifted by patternPosition.
 		foreach(float bonusPosition in pattern.bonusPositions) {

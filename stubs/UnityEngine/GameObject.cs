@@ -77,8 +77,6 @@ namespace UnityEngine
             return l.Count > 0 ? l[0] : default(T);
         }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Collect<T>(true, includeInactive).ToArray();
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) =>
-            Collect<Component>(true, includeInactive).FindAll(type.IsInstanceOfType).ToArray();
         public T GetComponentInParent<T>()
         {
             for (Transform t = transform; t != null; t = t.parentField)
