@@ -105,7 +105,7 @@ public class InitUpgradeButton : MonoBehaviour
     {
         // Levels 0 to 9 have a next price. Level 10 shows "---" and the complete marker instead of
         // the button.
-        if (0 <= level && level < 10)
+        if (0 <= level && level < Upgrades.bonusesLevels)
         {
             nextLevelPrice = Upgrades.GetBonusPrice(bonus, level);
             price.text = nextLevelPrice.ToString();

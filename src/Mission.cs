@@ -132,17 +132,17 @@ public class Mission
     {
         get
         {
-            float endRoad = setting == Setting.Mountains ? 30f : 0f;
+            float endRoad = setting == Setting.Mountains ? FloorGenerator.TransitionLength : 0f;
 
             // Mountains adds 30 between chunks only. chunkLength 4 and 3 chunks give 4*3*50 + 2*30
             // = 660.
-            float result = chunkLength * numberOfChunks * 50f + (numberOfChunks - 1) * endRoad;
+            float result = chunkLength * numberOfChunks * FloorGenerator.TileLength + (numberOfChunks - 1) * endRoad;
 
             if (GameController.instace != null)
             {
                 // Adds the gap from posStart.z to 50, so with posStart.z 10 the example becomes
                 // 700. The progress bar subtracts the same posStart.z.
-                result += 50f - GameController.instace.posStart.z;
+                result += FloorGenerator.TileLength - GameController.instace.posStart.z;
             }
 
             return result;

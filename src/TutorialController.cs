@@ -76,22 +76,22 @@ public class TutorialController : MonoBehaviour {
 
 		// Check for bonus or input step.
 		if (currentInputStep < pattern.requiredInputs.Count
-			&& transform.position.z + offset >= patternPosition + pattern.requiredInputPositions[currentInputStep] * 1.5625f
+			&& transform.position.z + offset >= patternPosition + pattern.requiredInputPositions[currentInputStep] * FloorGenerator.RowLength
 			&& isSlowDown == false) {
 			// Stop point = patternPosition + position * 1.5625. With patternPosition 100 and
 			// position 8 the stop is at 112.5 and slowing starts at z 107.5. This also cancels a
 			// time-restore still running from the last step.
 			StopAllCoroutines();
-			StartCoroutine(SlowDown(patternPosition + pattern.requiredInputPositions[currentInputStep] * 1.5625f, true));
+			StartCoroutine(SlowDown(patternPosition + pattern.requiredInputPositions[currentInputStep] * FloorGenerator.RowLength, true));
 		}
 
 		if (currentBonusStep < pattern.bonusPositions.Count
-			&& transform.position.z + offset >= patternPosition + pattern.bonusPositions[currentBonusStep] * 1.5625f
+			&& transform.position.z + offset >= patternPosition + pattern.bonusPositions[currentBonusStep] * FloorGenerator.RowLength
 			&& isSlowDown == false) {
 			// StartCoroutine runs SlowDown up to its first yield, which sets isSlowDown. So when
 			// an input step and a bonus fall due on the same tick, the input step wins.
 			StopAllCoroutines();
-			StartCoroutine(SlowDown(patternPosition + pattern.bonusPositions[currentBonusStep] * 1.5625f, false));
+			StartCoroutine(SlowDown(patternPosition + pattern.bonusPositions[currentBonusStep] * FloorGenerator.RowLength, false));
 		}
 
 		// Check for end of pattern
