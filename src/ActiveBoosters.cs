@@ -4,7 +4,6 @@ public class ActiveBoosters : MonoBehaviour {
     static public ActiveBoosters instance;
     public UISprite[] uiboosters;
 
-    private bool coinEnabled = false;
     public UIAtlas coinX10Atals;
 
     public string spriteCoinsX2 = "icn_coin_x2";
@@ -30,7 +29,7 @@ public class ActiveBoosters : MonoBehaviour {
         if (uiboosters != null)
         {
             int i = 0;
-            coinEnabled = false;
+            bool coinEnabled = false;
             //combined coins
             if (Boosters.IsActiveBooster(Boosters.Booster.DOUBLE_COINS) && Boosters.IsActiveBooster(Boosters.Booster.GOLDEN_RAIN))
             {
@@ -41,7 +40,7 @@ public class ActiveBoosters : MonoBehaviour {
                 sprite.atlas = coinX10Atals;
                 sprite.spriteName = spriteCoinsX10;
                 sprite.aspectRatio = (float)sprite.GetAtlasSprite().width / sprite.GetAtlasSprite().height;
-                // coinEnabled skips the separate x2 and x5 icons below; each call sets it anew.
+                // coinEnabled skips the separate x2 and x5 icons below.
                 coinEnabled = true;
             }
 
